@@ -56,6 +56,11 @@ public class BtnActController : MonoBehaviour {
 		}
 	}
 	
+	public IEnumerator mainSceneMove(){
+		yield return new WaitForSeconds (waitTime);
+		Application.LoadLevel("MainScene");
+	}
+
 	public IEnumerator roomSelectMove(){
 		yield return new WaitForSeconds (waitTime);
 		Application.LoadLevel("RoomSelectScene");

@@ -82,7 +82,7 @@ public class GameStatusMng : MonoBehaviour {
 	 *********************************/
 	public void finishOP(){
 		// Like the first-enemy flag, this relies on a later save to reach disk.
-		PlayerPrefs.SetInt("OpFinish",1);
+		PlayerPrefs.SetInt("iOPShowFlg",1);
 	}
 
 	/*********************************
