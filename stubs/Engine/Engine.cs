@@ -238,7 +238,7 @@ namespace UnityEngine
 
 		static MethodInfo MessageMethod(Type type, string name, bool hasArg)
 		{
-			if (hasArg) return FindMethod(type, name, 1) ?? FindMethod(type, name, 0);
+			if (hasArg) return FindMethod(type, name, 1) ?? FindMethod(type, name, 0) ?? FindMethod(type, name, -1);
 			MethodInfo m = FindMethod(type, name, 0);
 			if (m != null) return m;
 			m = FindMethod(type, name, -1);
