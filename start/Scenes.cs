@@ -18,7 +18,7 @@ public static class Scenes
 		Engine.RegisterScene("Load", Load);
 		Engine.RegisterScene("Title", Title);
 		Engine.RegisterScene("OpenningScene", Openning);
-		Engine.RegisterScene("MainScene", () => Main());
+		Engine.RegisterScene("MainScene", () => MainScene());
 		Engine.RegisterScene("GalleryScene", Gallery);
 	}
 
@@ -55,7 +55,7 @@ public static class Scenes
 	/// <summary>A UI root with its camera and the panel tagged MainPanel.</summary>
 	static GameObject UIRoot(out GameObject panel)
 	{
-		GameObject root = Obj("UI Root");
+		GameObject root = Obj("UIRoot");
 		UIRoot uiRoot = root.AddComponent<UIRoot>();
 		uiRoot.maximumHeight = 1136;
 		uiRoot.minimumHeight = 960;
@@ -116,7 +116,7 @@ public static class Scenes
 		Obj("AudioManager").AddComponent<AudioManager>();
 	}
 
-	static GameManager Main()
+	static GameManager MainScene()
 	{
 		GameObject gmObj = Obj("GameManager", null, "GameManager");
 		GameManager gm = gmObj.AddComponent<GameManager>();
@@ -164,7 +164,7 @@ public static class Scenes
 
 	static void Gallery()
 	{
-		GameManager gm = Main();
+		GameManager gm = MainScene();
 		// The scene opens with the gallery up, as the settings' gallery button opens it.
 		Engine.AfterFrame(() => { if (!Engine.LevelPending) gm.SendMessage("callGallery"); });
 	}
