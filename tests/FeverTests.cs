@@ -1,0 +1,230 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>J14-J17: settings, fairy and video reward, fever, sharing; played from the player after the tutorial.</summary>
+public class FeverTests
+{
+	/// <summary>Starts MainScene past the title splash with the opening and tutorial done, plus the given ints/strings saved.</summary>
+	static Play InGame(params (string key, object value)[] prefs)
+	{
+		var p = new Play();
+		PlayerPrefs.SetInt("iOPShowFlg", 1);
+		PlayerPrefs.SetInt("iTutorialEndFlg", 1);
+		foreach (var (key, value) in prefs)
+		{
+			if (value is int i) PlayerPrefs.SetInt(key, i);
+			else PlayerPrefs.SetString(key, (string)value);
+		}
+		p = p.Restart();
+		p.Run("wait 2", "tap BtnStart", "wait 8");
+		return p;
+	}
+
+	/// <summary>The log printed since mark (an earlier Engine.LogLines.Count).</summary>
+	static string Since(int mark) { return string.Join("\n", Engine.LogLines.Skip(mark)); }
+
+	static string Today { get { DateTime d = DateTime.Now; return d.Year.ToString() + d.Month + d.Day; } }
+	static GameDataMng Data { get { return Play.Get<GameDataMng>("GameManager"); } }
+	static string Label(string path) { return Play.Get<UILabel>(path).text; }
+	static bool Shown(string path) { return Play.Find(path) != null; }
+
+	[Fact]
+	public void J14_SettingsOpenCloseSoundTiltAndWebView()
+	{
+		var p = InGame();
+		int mark = Engine.LogLines.Count;
+		p.Run("tap BtnSettingWigdet", "wait 1");
+		Assert.True(Shown("SettingPanel") && Shown("ReadOverlay"));
+		Assert.False(Shown("Items") || Shown("BtnSettingWigdet") || Shown("Panel/Camera"));
+		p.Run("tap SettingPanel/BtnClose", "wait 1", "tap BtnSettingWigdet", "wait 1", "tap SettingPanel/BtnClose", "wait 1");
+		Assert.DoesNotContain("ctrlShowInters", Since(mark));
+		p.Run("tap BtnSettingWigdet", "wait 1");
+		Assert.Contains("[ads] ctrlShowInters True", Since(mark));
+
+		mark = Engine.LogLines.Count;
+		p.Run("tap Btn/Sound");
+		Assert.False(Data.bSoundFlg);
+		Assert.Contains("[audio] stop BGM1", Since(mark));
+		p.Run("tap Btn/Sound");
+		Assert.True(Data.bSoundFlg);
+		Assert.Contains("[audio] play BGM1", Since(mark));
+
+		GyroControl gyro = Play.Get<GyroControl>("Bg1");
+		p.Run("tap Btn/Gyro");
+		Assert.False(gyro.enabled);
+		Assert.Equal("button_off", Play.Get<UISprite>("Btn/Gyro").spriteName);
+		p.Run("tap Btn/Gyro");
+		Assert.True(gyro.enabled);
+
+		p.Run("tap BtnWebView", "wait 1");
+		Assert.Contains("[webview] show https://www.example.com/", p.Log);
+		Assert.False(Shown("SettingPanel"));
+		p.Run("tap WebViewClose", "wait 1");
+		Assert.Contains("[webview] hide", p.Log);
+		Assert.True(Shown("Items") && Shown("BtnSettingWigdet") && !Shown("ReadOverlay"));
+
+		// A pause (the app going to the background) closes the web view too.
+		p.Run("tap BtnSettingWigdet", "wait 1", "tap BtnWebView", "wait 1");
+		mark = Engine.LogLines.Count;
+		p.Run("send GameManager OnApplicationPause true", "wait 1");
+		Assert.Contains("[webview] hide", Since(mark));
+		Assert.True(Shown("Items") && !Shown("WebViewClose") && !Shown("ReadOverlay"));
+	}
+
+	[Fact]
+	public void TwitterAndLineGrantAFeverOnceADay()
+	{
+		var p = InGame(("sTweetTime", Today), ("sLineTime", "200011"));
+		p.Run("tap BtnSettingWigdet", "wait 1");
+		Assert.Equal(0.16f, Play.Get<UISprite>("SettingPanel/MngFrame2").alpha, 2);
+
+		int mark = Engine.LogLines.Count;
+		p.Run("tap Btn/Twitter");
+		Assert.Equal(0, Data.iFeverNum);
+		Assert.DoesNotContain("[url]", Since(mark));
+
+		p.Run("tap Btn/Line");
+		Assert.Equal(1, Data.iFeverNum);
+		Assert.Contains("[url] open https://line.example.com/share", Since(mark));
+		Assert.Equal(Today, PlayerPrefs.GetString("sLineTime"));
+		mark = Engine.LogLines.Count;
+		p.Run("send GameManager callLine");
+		Assert.Equal(1, Data.iFeverNum);
+		Assert.DoesNotContain("[url]", Since(mark));
+
+		p.Run("tap SettingPanel/BtnClose", "wait 1");
+		Assert.Equal("1", Label("FeverBtn/Text1"));
+	}
+
+	[Fact]
+	public void ReviewGrantsOneSuperFeverOnce()
+	{
+		var p = InGame();
+		p.Run("tap BtnSettingWigdet", "wait 1", "tap Btn/Review");
+		Assert.Equal(1, Data.iSuperFeverNum);
+		Assert.Contains("[url] open https://store.example.com/review", p.Log);
+		Assert.Equal("nothing to tap at Btn/Review", p.Run("tap Btn/Review"));
+
+		p = p.Restart();
+		p.Run("wait 2", "tap BtnStart", "wait 8", "tap BtnSettingWigdet", "wait 1");
+		Assert.Equal("nothing to tap at Btn/Review", p.Run("tap Btn/Review"));
+		int mark = Engine.LogLines.Count;
+		p.Run("send GameManager reviewMove");
+		Assert.Equal(1, Data.iSuperFeverNum);
+		Assert.DoesNotContain("[url]", Since(mark));
+	}
+
+	[Fact]
+	public void J15_FairyExplainsItselfThenItsVideoAndThePluginGiveASuperFever()
+	{
+		var p = InGame();
+		p.Run("wait 21");
+		Assert.True(Shown("Fairy") && Shown("FairyMsg") && Shown("ReadOverlay"));
+		p.Run("tap FairyMsg", "wait 1");
+		Assert.False(Shown("FairyMsg") || Shown("ReadOverlay"));
+		Assert.Equal(1, PlayerPrefs.GetInt("iFirstMovieFlg"));
+		p.Run("wait 12");
+		Assert.False(Shown("Fairy"));
+
+		p.Run("wait 20");
+		Assert.True(Shown("Fairy") && Shown("ApperTxt"));
+		p.Run("tap Fairy", "wait 1");
+		Assert.False(Shown("Fairy"));
+		int mark = Engine.LogLines.Count;
+		p.Run("tap MoviePanel/BtnYes", "wait 1.5");
+		Assert.Contains("[ads] playMovieReward", Since(mark));
+		Assert.False(Shown("MoviePanel"));
+		Assert.True(Shown("AddMsg"));
+		Assert.Equal(1, Data.iSuperFeverNum);
+		Assert.Equal("1", Label("SuperFeverBtn/Text1"));
+
+		p.Run("send VideoReward setVideoRewardUnity", "wait 1.5");
+		Assert.Equal(2, Data.iSuperFeverNum);
+		Assert.Equal("2", Label("SuperFeverBtn/Text1"));
+		Assert.True(Shown("AddMsg"));
+	}
+
+	[Fact]
+	public void FairyTimerStopsDuringFeverAndWhileTheMoviePanelIsOpen()
+	{
+		var p = InGame(("iFirstMovieFlg", 1), ("iSuperFeverNum", 1));
+		p.Run("tap SuperFeverBtn", "wait 28");
+		// Fever ran its 10 s: only 18 s have counted since it ended.
+		Assert.False(Shown("Fairy"));
+		p.Run("wait 3");
+		Assert.True(Shown("Fairy"));
+
+		p.Run("tap Fairy", "wait 25");
+		Assert.True(Shown("MoviePanel"));
+		Assert.False(Shown("Fairy"));
+		p.Run("tap MoviePanel/BtnNo", "wait 18");
+		Assert.False(Shown("MoviePanel") || Shown("Fairy"));
+		p.Run("wait 3");
+		Assert.True(Shown("Fairy"));
+	}
+
+	[Fact]
+	public void J16_FeverButtonsMultiplyTapsAndEndRestoringAll()
+	{
+		var p = InGame(("iSuperFeverNum", 1), ("iFeverNum", 2));
+		int mark = Engine.LogLines.Count;
+		p.Run("tap SuperFeverBtn", "tap Item1");
+		Assert.Equal("+5", Label("AddMobNo"));
+		Assert.Contains("[audio] play fever", Since(mark));
+		Assert.Equal("fever2", Play.Get<UISprite>("Waku/Msg").spriteName);
+		Assert.True(Shown("TimeGuageText/TimeGuage"));
+		Assert.False(Shown("BtnSettingWigdet") || Shown("FeverBtn"));
+
+		mark = Engine.LogLines.Count;
+		p.Run("wait 10.5", "tap Item2");
+		Assert.Equal("+1", Label("AddMobNo"));
+		Assert.Contains("[audio] play BGM1", Since(mark));
+		Assert.False(Shown("Waku") || Shown("TimeGuageText"));
+		// The super fever button spent its last count and is gone; the fever button is back.
+		Assert.False(Shown("SuperFeverBtn"));
+		Assert.True(Shown("BtnSettingWigdet"));
+		Assert.Equal("2", Label("FeverBtn/Text1"));
+
+		p.Run("wait 1.5", "tap FeverBtn", "tap Item3");
+		Assert.Equal("+2", Label("AddMobNo"));
+		Assert.Equal("fever3", Play.Get<UISprite>("Waku/Msg").spriteName);
+		p.Run("wait 10.5", "tap Item4");
+		Assert.Equal("+1", Label("AddMobNo"));
+		Assert.Equal("1", Label("FeverBtn/Text1"));
+		Assert.Equal(45 - 9, int.Parse(Label("TotalCounter/Number")));
+	}
+
+	[Fact]
+	public void FeverAfterAClearEndsAtTheClearMultiplier()
+	{
+		var p = InGame(("clearFlg", 1), ("iFeverNum", 1));
+		p.Run("tap Item1");
+		Assert.Equal("+2", Label("AddMobNo"));
+		p.Run("wait 1.5", "tap FeverBtn", "tap Item2");
+		Assert.Equal("+4", Label("AddMobNo"));
+		p.Run("wait 10.5", "tap Item3");
+		Assert.Equal("+2", Label("AddMobNo"));
+		Assert.False(Shown("FeverBtn"));
+	}
+
+	[Fact]
+	public void J17_CameraButtonSharesAScreenshotAndGrantsAFeverOnceADay()
+	{
+		var p = InGame();
+		p.Run("tap Camera", "wait 0.5");
+		Assert.False(Shown("Items") || Shown("BtnSettingWigdet") || Shown("Panel/Camera") || Shown("TotalCounter"));
+		Assert.Contains("[screenshot] Screenshot.png", p.Log);
+		p.Run("wait 2");
+		Assert.Contains("[share] text=\"https://twitter.example.com/share\"", p.Log);
+		Assert.True(Shown("Items") && Shown("BtnSettingWigdet") && Shown("Panel/Camera") && Shown("TotalCounter"));
+		Assert.Equal("1", Label("FeverBtn/Text1"));
+		Assert.Equal(Today, PlayerPrefs.GetString("sTweetTime"));
+
+		int mark = Engine.LogLines.Count;
+		p.Run("tap Camera", "wait 2.5");
+		Assert.Contains("[share]", Since(mark));
+		Assert.Equal(1, Data.iFeverNum);
+	}
+}
