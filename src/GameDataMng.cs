@@ -229,8 +229,8 @@ public class GameDataMng : MonoBehaviour {
 	/// 全体フラグ変更処理（使うのはリセットボタンのみ）
 	/// </summary>
 	public void changeResetFlg() {
-		// Switches the reset button between its two sprites. uisResetBtn must be assigned before
-		// the first call.
+		// Switches the reset button (goResetBtn) between its two sprites.
+		uisResetBtn = goResetBtn.GetComponent<UISprite>();
 		if ( !resetFlg ) {
 			uisResetBtn.spriteName = "Button_ZoomCancel";
 			resetFlg = true;

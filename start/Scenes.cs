@@ -159,6 +159,11 @@ public static class Scenes
 		gm.goAddMobNo = Resources.Load("Prefabs/GameSecne/AddMobNo") as GameObject;
 		gm.webViewURL = "https://www.example.com/";
 		gm.bDebugFlg = DebugFlg;
+		// GameDataMng.goResetBtn (inspector): the reset flag's button, tapped to changeResetFlg; a debug tool.
+		GameObject resetFlgBtn = Button("BtnResetFlg", panel, "changeResetFlg", DebugFlg);
+		resetFlgBtn.GetComponent<GameButtonManager>().selfFlg = true;
+		resetFlgBtn.GetComponent<UISprite>().spriteName = "Button_Plus";
+		gmObj.GetComponent<GameDataMng>().goResetBtn = resetFlgBtn;
 		return gm;
 	}
 
