@@ -16,7 +16,12 @@ public class UIWidget : MonoBehaviour, IDescribable
 
 	public virtual string Describe()
 	{
-		return Fmt(alpha) != "1.00" ? "alpha=" + Fmt(alpha) : "";
+		string s = Fmt(alpha) != "1.00" ? "alpha=" + Fmt(alpha) : "";
+		// A tint (the scripts grey out buttons that no longer work).
+		if (color.r != 1f || color.g != 1f || color.b != 1f) s = Join(s, "tint=" + Fmt(color.r) + "," + Fmt(color.g) + "," + Fmt(color.b));
+		// A disabled widget is not drawn (the doll's eyes until the eyes part comes).
+		if (!enabled) s = Join(s, "disabled");
+		return s;
 	}
 
 	protected static string Fmt(float v)
