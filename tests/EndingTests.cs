@@ -21,24 +21,10 @@ public class EndingTests
 	// The logo (endingFinish 2), the music box (clear message), the footer (posting choice), "next": the gallery choice.
 	static readonly string[] ToGalleryChoice = { "tap EDLogo", "wait 6", "tap MusicBox", "wait 1", "tap FooterBtn", "wait 1", "tap BtnNext", "wait 1" };
 
-	/// <summary>A player whose prefs hold the opening seen and "key=value" pairs (ints, or int arrays "a,b,c").</summary>
-	static Play Saved(string prefs)
-	{
-		var p = new Play();
-		PlayerPrefs.SetInt("iOPShowFlg", 1);
-		foreach (string kv in prefs.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
-		{
-			string[] a = kv.Split('=');
-			if (a[1].Contains(",")) PlayerPrefsX.SetIntArray(a[0], a[1].Split(',').Select(int.Parse).ToArray());
-			else PlayerPrefs.SetInt(a[0], int.Parse(a[1]));
-		}
-		return p.Restart();
-	}
-
 	/// <summary>Saved prefs, then from the title into MainScene past its splash.</summary>
 	static Play Game(string prefs)
 	{
-		Play p = Saved(prefs);
+		Play p = Play.Saved(prefs);
 		Do(p, "wait 1", "tap BtnStart", "wait 9");
 		return p;
 	}
@@ -280,7 +266,7 @@ public class EndingTests
 	[Fact]
 	public void J13_SceneGalleryScene_FromTheTitleOpensTheGalleryAndReplaysASlot()
 	{
-		var p = Saved("iTutorialEndFlg=1 iGalleryFlg=1 GalleryPartsNo3=" + OtherDoll + " GalleryPersonality3=1 GalleryEndindType3=1");
+		var p = Play.Saved("iTutorialEndFlg=1 iGalleryFlg=1 GalleryPartsNo3=" + OtherDoll + " GalleryPersonality3=1 GalleryEndindType3=1");
 		Do(p, "wait 1", "tap BtnGallery", "wait 8");
 		Assert.Equal("GalleryScene", Engine.SceneName);
 		Assert.True(Shown("GalleryBtn3/Floppy") && Shown("BackBtn"));

@@ -7,17 +7,9 @@ using Xunit;
 public class FeverTests
 {
 	/// <summary>Starts MainScene past the title splash with the opening and tutorial done, plus the given ints/strings saved.</summary>
-	static Play InGame(params (string key, object value)[] prefs)
+	static Play InGame(string prefs = "")
 	{
-		var p = new Play();
-		PlayerPrefs.SetInt("iOPShowFlg", 1);
-		PlayerPrefs.SetInt("iTutorialEndFlg", 1);
-		foreach (var (key, value) in prefs)
-		{
-			if (value is int i) PlayerPrefs.SetInt(key, i);
-			else PlayerPrefs.SetString(key, (string)value);
-		}
-		p = p.Restart();
+		var p = Play.Saved("iTutorialEndFlg=1 " + prefs);
 		p.Run("wait 2", "tap BtnStart", "wait 8");
 		return p;
 	}
@@ -76,7 +68,7 @@ public class FeverTests
 	[Fact]
 	public void TwitterAndLineGrantAFeverOnceADay()
 	{
-		var p = InGame(("sTweetTime", Today), ("sLineTime", "200011"));
+		var p = InGame("sTweetTime=" + Today + " sLineTime=200011");
 		p.Run("tap BtnSettingWigdet", "wait 1");
 		Assert.Equal(0.16f, Play.Get<UISprite>("SettingPanel/MngFrame2").alpha, 2);
 
@@ -149,7 +141,7 @@ public class FeverTests
 	[Fact]
 	public void FairyTimerStopsDuringFeverAndWhileTheMoviePanelIsOpen()
 	{
-		var p = InGame(("iFirstMovieFlg", 1), ("iSuperFeverNum", 1));
+		var p = InGame("iFirstMovieFlg=1 iSuperFeverNum=1");
 		p.Run("tap SuperFeverBtn", "wait 28");
 		// Fever ran its 10 s: only 18 s have counted since it ended.
 		Assert.False(Shown("Fairy"));
@@ -168,7 +160,7 @@ public class FeverTests
 	[Fact]
 	public void J16_FeverButtonsMultiplyTapsAndEndRestoringAll()
 	{
-		var p = InGame(("iSuperFeverNum", 1), ("iFeverNum", 2));
+		var p = InGame("iSuperFeverNum=1 iFeverNum=2");
 		int mark = Engine.LogLines.Count;
 		p.Run("tap SuperFeverBtn", "tap Item1");
 		Assert.Equal("+5", Label("AddMobNo"));
@@ -199,7 +191,7 @@ public class FeverTests
 	[Fact]
 	public void FeverAfterAClearEndsAtTheClearMultiplier()
 	{
-		var p = InGame(("clearFlg", 1), ("iFeverNum", 1));
+		var p = InGame("clearFlg=1 iFeverNum=1");
 		p.Run("tap Item1");
 		Assert.Equal("+2", Label("AddMobNo"));
 		p.Run("wait 1.5", "tap FeverBtn", "tap Item2");

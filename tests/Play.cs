@@ -25,6 +25,22 @@ public class Play
 		return string.Concat(lines.Select(l => Player.Run(l)));
 	}
 
+	/// <summary>A player whose prefs hold the opening seen and "key=value" pairs, saved before the program
+	/// starts again: int arrays as "a,b,c", keys named sXxx as text (the game's own naming), others ints.</summary>
+	public static Play Saved(string prefs)
+	{
+		var p = new Play();
+		PlayerPrefs.SetInt("iOPShowFlg", 1);
+		foreach (string kv in prefs.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+		{
+			string key = kv.Substring(0, kv.IndexOf('=')), value = kv.Substring(kv.IndexOf('=') + 1);
+			if (key.Length > 1 && key[0] == 's' && char.IsUpper(key[1])) PlayerPrefs.SetString(key, value);
+			else if (value.Contains(",")) PlayerPrefsX.SetIntArray(key, value.Split(',').Select(int.Parse).ToArray());
+			else PlayerPrefs.SetInt(key, int.Parse(value));
+		}
+		return p.Restart();
+	}
+
 	/// <summary>The prefs saved so far, as a fresh start of the program would read them.</summary>
 	public Play Restart()
 	{

@@ -15,12 +15,7 @@ public class PlayTests
 	/// <summary>A game started from the title past the opening, with "key=value" ints saved first.</summary>
 	static Play Game(string prefs)
 	{
-		var p = new Play();
-		PlayerPrefs.SetInt("iOPShowFlg", 1);
-		foreach (string kv in prefs.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
-			PlayerPrefs.SetInt(kv.Split('=')[0], int.Parse(kv.Split('=')[1]));
-		PlayerPrefs.Save();
-		p = p.Restart();
+		var p = Play.Saved(prefs);
 		p.Run("wait 1", "tap BtnStart", "wait 9");
 		return p;
 	}

@@ -6,12 +6,10 @@ using Xunit;
 
 public class StartTests
 {
-	/// <summary>A player whose opening is already seen, with extra saved ints, at the title.</summary>
-	static Play AtTitle(params (string key, int value)[] prefs)
+	/// <summary>A player whose opening is already seen, with extra saved prefs, at the title.</summary>
+	static Play AtTitle(string prefs = "")
 	{
-		var p = new Play();
-		PlayerPrefs.SetInt("iOPShowFlg", 1);
-		foreach (var kv in prefs) PlayerPrefs.SetInt(kv.key, kv.value);
+		var p = Play.Saved(prefs);
 		p.Run("wait 1");
 		return p;
 	}
@@ -54,10 +52,10 @@ public class StartTests
 	[Fact]
 	public void TitleGalleryButtonOnlyWithGalleryFlagOne()
 	{
-		AtTitle(("iGalleryFlg", 2));
+		AtTitle("iGalleryFlg=2");
 		Assert.Null(Play.Find("BtnGallery"));
 
-		var p = AtTitle(("iGalleryFlg", 1));
+		var p = AtTitle("iGalleryFlg=1");
 		Assert.NotNull(Play.Find("BtnGallery"));
 		p.Run("tap BtnGallery", "wait 1");
 		Assert.Equal("GalleryScene", Engine.SceneName);
@@ -67,7 +65,7 @@ public class StartTests
 	[Fact]
 	public void J3_TitleButtonsAndSceneMoves()
 	{
-		var p = AtTitle(("ClearStage", 1));
+		var p = AtTitle("ClearStage=1");
 		p.Run("tap BtnHelp");
 		Assert.Contains("sprite=help_panel", p.Run("show HelpPanelTop"));
 		p.Run("tap BtnHelp", "wait 0.1");
@@ -90,7 +88,7 @@ public class StartTests
 			("roomSelectMove", "RoomSelectScene", 0), ("hintMove", "HintScene", 0), ("nextStageMove", "StageStart", 0),
 			("mainSceneMove", "MainScene", 0) })
 		{
-			p = AtTitle(("ClearStage", clear));
+			p = AtTitle("ClearStage=" + clear);
 			p.Run("send UIRoot " + move, "wait 1");
 			Assert.Equal(scene, Engine.SceneName);
 			Assert.DoesNotContain("[exception]", p.Log);
@@ -143,8 +141,7 @@ public class StartTests
 	[Fact]
 	public void J5_GameStartWithSavedPartsShowsSplashSkinnedDollCountersAndFeverButtons()
 	{
-		var p = AtTitle(("iTutorialEndFlg", 1), ("iNowSection", 3), ("iPersonality", 1), ("iPartsNo1", 1),
-			("iPartsNo2", 1), ("iPartsNo3", 1), ("iSuperFeverNum", 2), ("iFeverNum", 1));
+		var p = AtTitle("iTutorialEndFlg=1 iNowSection=3 iPersonality=1 iPartsNo1=1 iPartsNo2=1 iPartsNo3=1 iSuperFeverNum=2 iFeverNum=1");
 		p.Run("tap BtnStart", "wait 1");
 		string main = p.Run("show Panel");
 		Assert.Contains("Title(Clone) sprite=title_splash", main);
