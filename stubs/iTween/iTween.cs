@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-	public enum EaseType { linear, easeInSine, easeOutSine, easeInOutSine, easeInQuad, easeOutQuad, easeInOutQuad }
+	public enum EaseType { linear }
 	public enum LoopType { none, loop, pingPong }
 
 	private enum Kind { Move, Shake }
@@ -14,7 +14,6 @@ public class iTween : MonoBehaviour
 	private Kind mKind;
 	private float mTime = 1f;
 	private float mDelay;
-	private EaseType mEase = EaseType.linear;
 	private LoopType mLoop = LoopType.none;
 	private float? mX, mY, mZ;   // MoveTo targets, ShakePosition amounts
 	private Vector3[] mPath;
@@ -67,7 +66,6 @@ public class iTween : MonoBehaviour
 		tw.mX = GetFloat(args, "x");
 		tw.mY = GetFloat(args, "y");
 		tw.mZ = GetFloat(args, "z");
-		tw.mEase = GetEnum(args, "easetype", EaseType.linear);
 		tw.mLoop = GetEnum(args, "looptype", LoopType.none);
 		if (kind == Kind.Move && Has(args, "path"))
 		{
@@ -109,7 +107,7 @@ public class iTween : MonoBehaviour
 			u = Mathf.Clamp01(phase);
 			end = u >= 1f;
 		}
-		transform.localPosition = end ? At(1f) : At(Ease(u));
+		transform.localPosition = end ? At(1f) : At(u);
 		if (end) Finish();
 	}
 
@@ -144,17 +142,6 @@ public class iTween : MonoBehaviour
 			d -= mSegLen[i];
 		}
 		return mPath[mPath.Length - 1];
-	}
-
-	private float Ease(float u)
-	{
-		switch (mEase)
-		{
-			case EaseType.easeInSine: return 1f - Mathf.Cos(u * Mathf.PI / 2f);
-			case EaseType.easeOutSine: return Mathf.Sin(u * Mathf.PI / 2f);
-			case EaseType.easeInOutSine: return 0.5f * (1f - Mathf.Cos(u * Mathf.PI));
-			default: return u;
-		}
 	}
 
 	private static float Jiggle(float? amount)
