@@ -115,7 +115,7 @@ public class StartTests
 		Assert.NotNull(Play.Find("TutorialPanel"));
 		Assert.Null(Play.Find("SuperFeverBtn"));
 		// No saved background yet: the hour's background alone, nothing to crossfade from.
-		Assert.Single(new[] { 1, 2, 3 }.Where(n => Play.Find("Panel/Bg" + n) != null));
+		Assert.Single(new[] { 1, 2, 3 }, n => Play.Find("Panel/Bg" + n) != null);
 		Assert.DoesNotContain("[exception]", p.Log);
 	}
 
