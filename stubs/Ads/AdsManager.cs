@@ -68,18 +68,10 @@ public class AdsManager : MonoBehaviour
 	void Awake()
 	{
 		instance = this;
-		if (C_AdsWWWInfo == null) C_AdsWWWInfo = new AdsWWWInfo();
-		if (C_AdsInters == null) C_AdsInters = new AdsIntersSlot();
-		if (C_AdsInters.gcAdsInters == null) C_AdsInters.gcAdsInters = new AdsInters();
-		if (C_AdsInters.gcAdsInters.C_AdsDataInters == null) C_AdsInters.gcAdsInters.C_AdsDataInters = new AdsDataInters();
-		if (CArr_AdsBanner == null) CArr_AdsBanner = new AdsBannerSlot[0];
+		// One banner slot for each of iBannerNumInspector.
 		if (CArr_AdsBanner.Length < iBannerNumInspector) Array.Resize(ref CArr_AdsBanner, iBannerNumInspector);
 		for (int i = 0; i < CArr_AdsBanner.Length; i++)
-		{
 			if (CArr_AdsBanner[i] == null) CArr_AdsBanner[i] = new AdsBannerSlot();
-			if (CArr_AdsBanner[i].gcAdsBanner == null) CArr_AdsBanner[i].gcAdsBanner = new AdsBanner();
-			if (CArr_AdsBanner[i].gcAdsBanner.C_AdsDataBanner == null) CArr_AdsBanner[i].gcAdsBanner.C_AdsDataBanner = new AdsDataBanner();
-		}
 	}
 
 	static string F(float f) { return f.ToString("0.##", CultureInfo.InvariantCulture); }
@@ -88,8 +80,7 @@ public class AdsManager : MonoBehaviour
 	public void AdAwake()
 	{
 		StringBuilder sb = new StringBuilder("[ads] AdAwake");
-		int n = Math.Min(iBannerNumInspector, CArr_AdsBanner.Length);
-		for (int i = 0; i < n; i++)
+		for (int i = 0; i < iBannerNumInspector; i++)
 		{
 			AdsDataBanner b = CArr_AdsBanner[i].gcAdsBanner.C_AdsDataBanner;
 			sb.Append(" banner").Append(i + 1).Append(" switch=").Append(F(b.fSwitchTime))
