@@ -2713,8 +2713,9 @@ public class GameManager : MonoBehaviour
 		}else
 		{
 			iTween.ShakePosition(goUIPanel,iTween.Hash("x",fShakeX,"y",fShakeY,"time",0.1f,"easeType","linear"));
+			Vector3 vPanelPos = goUIPanel.transform.localPosition;
 			yield return new WaitForSeconds(0.2f);
-			goUIPanel.transform.localPosition = Vector3.zero;
+			goUIPanel.transform.localPosition = vPanelPos;
 		}
 	}
 

@@ -70,8 +70,8 @@ public static class Scenes
 	{
 		GameObject data = Obj("GameManager", null, "GameManager");
 		data.AddComponent<GameStatusMng>();
-		data.AddComponent<GameDataMng>();
 		data.AddComponent<GameSettingMng>();
+		data.AddComponent<GameDataMng>();
 		return data;
 	}
 
@@ -121,8 +121,9 @@ public static class Scenes
 		GameObject gmObj = Obj("GameManager", null, "GameManager");
 		GameManager gm = gmObj.AddComponent<GameManager>();
 		gmObj.AddComponent<GameStatusMng>();
-		gmObj.AddComponent<GameDataMng>();
+		// GameSettingMng's Awake fills the accessory pool before GameDataMng's can start a pending reset that refills it.
 		GameSettingMng gs = gmObj.AddComponent<GameSettingMng>();
+		gmObj.AddComponent<GameDataMng>();
 		gmObj.AddComponent<FeverTimeManager>();
 		gmObj.AddComponent<TalkingFrameManager>();
 
@@ -170,7 +171,12 @@ public static class Scenes
 	static void Gallery()
 	{
 		GameManager gm = MainScene();
-		// The scene opens with the gallery up, as the settings' gallery button opens it.
-		Engine.AfterFrame(() => { if (!Engine.LevelPending) gm.SendMessage("callGallery"); });
+		// The scene opens with the gallery up, as the settings' gallery button opens it: after callSetting.
+		Engine.AfterFrame(() =>
+		{
+			if (Engine.LevelPending) return;
+			gm.SendMessage("callSetting");
+			gm.SendMessage("callGallery");
+		});
 	}
 }

@@ -212,6 +212,7 @@ public class EndingTests
 		Assert.Equal(0, PlayerPrefs.GetInt("resetFlg"));
 		Assert.Equal(0, Data.iNowSection);
 		Assert.Equal(0, Data.iPersonality);
+		Assert.Equal(13, Play.Get<GameSettingMng>("GameManager").iAccessoryArray.Count);
 		Assert.Equal(0, Data.iItemTapValue[5, 1] + Data.iItemTapValue[2, 3]);
 		Assert.Equal(0, PlayerPrefs.GetInt("iItem5_1TapValue") + PlayerPrefs.GetInt("iItem2_3TapValue") + PlayerPrefs.GetInt("iTotalTapValue"));
 		Assert.All(Enumerable.Range(1, 9), i => Assert.Equal(0, PlayerPrefs.GetInt("iPartsNo" + i) + Data.iPartsNo[i]));
@@ -271,6 +272,7 @@ public class EndingTests
 		Assert.Equal("GalleryScene", Engine.SceneName);
 		Assert.True(Shown("GalleryBtn3/Floppy") && Shown("BackBtn"));
 		Assert.Equal("nothing to tap at GalleryBtn1", p.Run("tap GalleryBtn1"));
+		Assert.Equal("nothing to tap at BtnSettingWigdet", p.Run("tap BtnSettingWigdet"));
 
 		int mark = Engine.LogLines.Count;
 		Do(p, "tap GalleryBtn3", "wait 4");

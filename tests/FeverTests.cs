@@ -162,6 +162,7 @@ public class FeverTests
 	{
 		var p = InGame("iSuperFeverNum=1 iFeverNum=2");
 		int mark = Engine.LogLines.Count;
+		Vector3 panel = Play.GM.goUIPanel.transform.localPosition;
 		p.Run("tap SuperFeverBtn", "tap Item1");
 		Assert.Equal("+5", Label("AddMobNo"));
 		Assert.Contains("[audio] play fever", Since(mark));
@@ -171,6 +172,7 @@ public class FeverTests
 
 		mark = Engine.LogLines.Count;
 		p.Run("wait 10.5", "tap Item2");
+		Assert.Equal(panel, Play.GM.goUIPanel.transform.localPosition);	// the fever tap's shake put the panel back
 		Assert.Equal("+1", Label("AddMobNo"));
 		Assert.Contains("[audio] play BGM1", Since(mark));
 		Assert.False(Shown("Waku") || Shown("TimeGuageText"));
