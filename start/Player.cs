@@ -12,10 +12,12 @@ public class Player
 	public const string Help =
 		"commands: tap PATH | wait SECONDS | show [PATH] | send PATH METHOD [ARG] | spawn PREFAB [PARENT] | tilt X Y Z | quit";
 
-	/// <summary>Starts a clean engine with prefs and caches under dataDir, and loads scene Load.</summary>
-	public Player(string dataDir)
+	/// <summary>Starts a clean engine with prefs and caches under dataDir and a screen of "WxH" pixels, and loads scene Load.</summary>
+	public Player(string dataDir, string screen = "640x960")
 	{
+		string[] size = screen.Split('x');
 		Engine.Reset(dataDir);
+		Screen.SetResolution(int.Parse(size[0]), int.Parse(size[1]), true);
 		Scenes.Register();
 		Engine.LoadScene("Load");
 	}
@@ -41,8 +43,7 @@ public class Player
 					Engine.Step();
 					return "";
 				case "quit":
-					foreach (GameObject go in Engine.Objects.ToList())
-						foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>()) Engine.Call(mb, "OnApplicationQuit");
+					Engine.Quit();
 					PlayerPrefs.Save();
 					Quit = true;
 					return "";
@@ -70,9 +71,31 @@ public class Player
 	{
 		GameObject target = Find(path).FirstOrDefault(g => g.GetComponents<Collider>().Any(c => c.enabled));
 		if (target == null) return "nothing to tap at " + path;
+		GameObject cover = Cover(target);
+		if (cover != null) return path + " is covered by " + Engine.PathOf(cover);
 		target.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
 		Engine.Step();
 		return "";
+	}
+
+	/// <summary>An active collider of higher widget depth whose box holds target's position: the kit's topmost hit takes the finger.</summary>
+	static GameObject Cover(GameObject target)
+	{
+		Vector3 at = target.transform.position;
+		return Engine.Objects.FirstOrDefault(g => g.activeInHierarchy && Depth(g) > Depth(target)
+			&& g.GetComponents<BoxCollider>().Any(c => c.enabled && Holds(c, at)));
+	}
+
+	static int Depth(GameObject go)
+	{
+		UIWidget w = go.GetComponent<UIWidget>();
+		return w == null ? 0 : w.depth;
+	}
+
+	static bool Holds(BoxCollider c, Vector3 world)
+	{
+		Vector3 p = c.transform.InverseTransformPoint(world);
+		return Math.Abs(p.x - c.center.x) * 2 < c.size.x && Math.Abs(p.y - c.center.y) * 2 < c.size.y;
 	}
 
 	string Send(string path, string method, string arg)
@@ -116,7 +139,12 @@ public class Player
 	{
 		if (!go.activeInHierarchy) return;
 		sb.Append(' ', depth * 2).Append(go.name);
-		if (go.GetComponents<Collider>().Any(c => c.enabled)) sb.Append(" [tap]");
+		if (go.GetComponents<Collider>().Any(c => c.enabled) && Cover(go) == null) sb.Append(" [tap]");
+		Vector3 pos = go.transform.localPosition, rot = go.transform.localEulerAngles;
+		if (Num(pos.x) + Num(pos.y) + Num(pos.z) != "000") sb.Append(" pos=").Append(Num(pos.x)).Append(',').Append(Num(pos.y)).Append(',').Append(Num(pos.z));
+		if (Num(rot.x) + Num(rot.y) + Num(rot.z) != "000") sb.Append(" rot=").Append(Num(rot.x)).Append(',').Append(Num(rot.y)).Append(',').Append(Num(rot.z));
+		Camera cam = go.GetComponent<Camera>();
+		if (cam != null) sb.Append(" rect=").Append(Num(cam.rect.x)).Append(',').Append(Num(cam.rect.y)).Append(',').Append(Num(cam.rect.width)).Append(',').Append(Num(cam.rect.height));
 		foreach (IDescribable d in go.GetComponents<IDescribable>())
 		{
 			string s = d.Describe();
@@ -126,18 +154,26 @@ public class Player
 		foreach (Transform child in go.transform) Describe(child.gameObject, depth + 1, sb);
 	}
 
+	/// <summary>A number as the prefab files write it: invariant culture, at most 2 decimals.</summary>
+	static string Num(float v)
+	{
+		return ((float)Math.Round(v, 2) + 0f).ToString("0.##", CultureInfo.InvariantCulture);
+	}
+
 	public static int Main(string[] args)
 	{
 		string data = Environment.GetEnvironmentVariable("GAME_DATA") ?? "playerdata";
+		string screen = Environment.GetEnvironmentVariable("SCREEN") ?? "640x960";
 		for (int i = 0; i < args.Length - 1; i++)
 		{
 			if (args[i] == "--data") data = args[i + 1];
+			if (args[i] == "--screen") screen = args[i + 1];
 			if (args[i] == "--ads-url") Scenes.AdsUrl = args[i + 1];
 		}
 		if (args.Contains("--debug")) Scenes.DebugFlg = true;
 		Engine.Echo = true;
 		Console.WriteLine(Help);
-		var player = new Player(data);
+		var player = new Player(data, screen);
 		string line;
 		while (!player.Quit && (line = Console.ReadLine()) != null)
 		{

@@ -12,11 +12,11 @@ public class Play
 	public readonly string DataDir;
 	public Player Player;
 
-	public Play(string dataDir = null)
+	public Play(string dataDir = null, string screen = "640x960")
 	{
 		DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "doll-test-" + Guid.NewGuid().ToString("N"));
 		Scenes.DebugFlg = false;
-		Player = new Player(DataDir);
+		Player = new Player(DataDir, screen);
 	}
 
 	/// <summary>Runs player commands, one a line; returns what they printed besides the log.</summary>

@@ -148,10 +148,10 @@ public class StartTests
 		Assert.Contains("CharaStandSkin(Clone)", main);
 		Assert.Contains("HairGroup", main);
 		Assert.Contains("Chair(Clone)", main);
-		Assert.Contains("Item5 [tap]", main);
+		Assert.Equal("Item5 is covered by UIRoot/Panel/dummyColliderFull(Clone)", p.Run("tap Item5"));
 		Assert.Contains("Guage5", main);
-		Assert.Contains("BtnSettingWigdet(Clone) [tap]", main);
-		Assert.Contains("Camera(Clone) [tap]", main);
+		Assert.Contains("BtnSettingWigdet(Clone)", main);
+		Assert.Contains("Camera(Clone)", main);
 		Assert.DoesNotContain("TutorialPanel", main);
 		Assert.Equal("2", Play.Get<UILabel>("SuperFeverBtn/Text1").text);
 		Assert.Equal("1", Play.Get<UILabel>("FeverBtn/Text1").text);
@@ -162,6 +162,7 @@ public class StartTests
 		Assert.Contains("[audio] play Title", p.Log);
 		p.Run("wait 10");
 		Assert.Null(Play.Find("Title(Clone)"));
+		Assert.Equal("", p.Run("tap Item5"));
 		Assert.DoesNotContain("[exception]", p.Log);
 	}
 

@@ -20,7 +20,7 @@ public class SystemTests
 		PlayerPrefs.SetInt("iOPShowFlg", 1);
 		PlayerPrefs.SetInt("iTutorialEndFlg", 1);
 		if (before != null) before();
-		p.Run("wait 1", "tap BtnStart", "wait 3");
+		p.Run("wait 1", "tap BtnStart", "wait 6");	// past the title splash
 		Assert.Equal("MainScene", Engine.SceneName);
 		return p;
 	}
@@ -187,9 +187,8 @@ public class SystemTests
 	[Fact]
 	public void J21_CameraLetterboxesAndPillarboxesTo9By16AndThePanelsShift()
 	{
-		var p = new Play();
+		var p = new Play(null, "1080x2340");
 		PlayerPrefs.SetInt("iOPShowFlg", 1);
-		Screen.SetResolution(1080, 2340, true);
 		p.Run("wait 1");
 		Rect r = Cam().rect;
 		Assert.Equal(0f, r.x);
@@ -198,8 +197,9 @@ public class SystemTests
 		Assert.Equal(0.8205f, r.height, 3);
 
 		// 3:4, and UIRoot's maximum height 1136 is 112 above the screen's.
-		Screen.SetResolution(768, 1024, true);
-		p.Run("tap BtnStart", "wait 1");
+		p = new Play(null, "768x1024");
+		PlayerPrefs.SetInt("iOPShowFlg", 1);
+		p.Run("wait 1", "tap BtnStart", "wait 1");
 		Assert.Equal("MainScene", Engine.SceneName);
 		r = Cam().rect;
 		Assert.Equal(0.125f, r.x, 3);
@@ -281,6 +281,11 @@ public class SystemTests
 		Assert.DoesNotContain("interstitial Hide", Since());
 		Assert.NotNull(Play.Get<ZucksAdStartShowRelativeBanner>("ZucksRelativeBanner"));
 		Assert.NotNull(Play.Get<ZucksAdStartShowInterstitial>("ZucksInterstitial"));
+		// The app's end destroys them: they hide their ads.
+		Mark();
+		p.Run("quit");
+		Assert.Contains("[ads] Zucks interstitial Hide", Since());
+		Assert.Contains("[ads] Zucks banner Hide", Since());	// the relative banner
 	}
 
 	[Fact]

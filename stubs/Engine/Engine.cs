@@ -177,6 +177,14 @@ namespace UnityEngine
 			if (pendingLevel != null) LoadScene(pendingLevel);
 		}
 
+		/// <summary>The app's end: OnApplicationQuit to every object, then every object destroyed.</summary>
+		public static void Quit()
+		{
+			foreach (GameObject go in Objects.ToList())
+				foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>()) Call(mb, "OnApplicationQuit");
+			foreach (GameObject go in Objects.Where(o => o.transform.parent == null).ToList()) DestroyNow(go);
+		}
+
 		public static void Wait(float seconds)
 		{
 			int frames = (int)Math.Ceiling(seconds / FrameTime - 1e-6);

@@ -161,7 +161,12 @@ namespace UnityEngine
 		[SerializeField] internal bool enabledFlag = true;
 		public bool enabled { get { return enabledFlag; } set { enabledFlag = value; } }
 	}
-	public class BoxCollider : Collider { }
+	/// <summary>A box in its object's local units; a size of zero covers nothing (see the player's tap).</summary>
+	public class BoxCollider : Collider
+	{
+		public Vector3 center = Vector3.zero;
+		public Vector3 size = Vector3.zero;
+	}
 
 	public class Camera : Behaviour
 	{
@@ -313,7 +318,15 @@ namespace UnityEngine
 		}
 		readonly string fileError;
 
-		public bool isDone { get { return task.IsCompleted; } }
+		/// <summary>Whether the fetch has ended; a poll while it runs lets up to one frame (50 ms) of real time pass.</summary>
+		public bool isDone
+		{
+			get
+			{
+				if (!task.IsCompleted) ((IAsyncResult)task).AsyncWaitHandle.WaitOne(50);
+				return task.IsCompleted;
+			}
+		}
 		public string error
 		{
 			get

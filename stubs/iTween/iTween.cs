@@ -67,6 +67,15 @@ public class iTween : MonoBehaviour
 		tw.mY = GetFloat(args, "y");
 		tw.mZ = GetFloat(args, "z");
 		tw.mLoop = GetEnum(args, "looptype", LoopType.none);
+		// Shake amounts are world units unless "isLocal" is true: into the parent's local units.
+		if (kind == Kind.Shake && !(Get(args, "isLocal") is bool local && local))
+		{
+			Vector3 scale = Vector3.one;
+			for (Transform t = target.transform.parent; t != null; t = t.parent) scale = Vector3.Scale(scale, t.localScale);
+			tw.mX /= scale.x;
+			tw.mY /= scale.y;
+			tw.mZ /= scale.z;
+		}
 		if (kind == Kind.Move && Has(args, "path"))
 		{
 			tw.mPath = Get(args, "path") as Vector3[];
