@@ -12,8 +12,11 @@ public class Player
 	public const string Help =
 		"commands: tap PATH | wait SECONDS | show [PATH] | send PATH METHOD [ARG] | spawn PREFAB [PARENT] | tilt X Y Z | quit";
 
+	/// <summary>The device's screen, "WxH" pixels, unless one is given.</summary>
+	public const string DefaultScreen = "640x960";
+
 	/// <summary>Starts a clean engine with prefs and caches under dataDir and a screen of "WxH" pixels, and loads scene Load.</summary>
-	public Player(string dataDir, string screen = "640x960")
+	public Player(string dataDir, string screen = DefaultScreen)
 	{
 		string[] size = screen.Split('x');
 		Engine.Reset(dataDir);
@@ -82,7 +85,8 @@ public class Player
 	static GameObject Cover(GameObject target)
 	{
 		Vector3 at = target.transform.position;
-		return Engine.Objects.FirstOrDefault(g => g.activeInHierarchy && Depth(g) > Depth(target)
+		int depth = Depth(target);
+		return Engine.Objects.FirstOrDefault(g => g.activeInHierarchy && Depth(g) > depth
 			&& g.GetComponents<BoxCollider>().Any(c => c.enabled && Holds(c, at)));
 	}
 
@@ -140,11 +144,12 @@ public class Player
 		if (!go.activeInHierarchy) return;
 		sb.Append(' ', depth * 2).Append(go.name);
 		if (go.GetComponents<Collider>().Any(c => c.enabled) && Cover(go) == null) sb.Append(" [tap]");
-		Vector3 pos = go.transform.localPosition, rot = go.transform.localEulerAngles;
-		if (Num(pos.x) + Num(pos.y) + Num(pos.z) != "000") sb.Append(" pos=").Append(Num(pos.x)).Append(',').Append(Num(pos.y)).Append(',').Append(Num(pos.z));
-		if (Num(rot.x) + Num(rot.y) + Num(rot.z) != "000") sb.Append(" rot=").Append(Num(rot.x)).Append(',').Append(Num(rot.y)).Append(',').Append(Num(rot.z));
+		Vector3 p = go.transform.localPosition, r = go.transform.localEulerAngles;
+		string pos = Nums(p.x, p.y, p.z), rot = Nums(r.x, r.y, r.z);
+		if (pos != "0,0,0") sb.Append(" pos=").Append(pos);
+		if (rot != "0,0,0") sb.Append(" rot=").Append(rot);
 		Camera cam = go.GetComponent<Camera>();
-		if (cam != null) sb.Append(" rect=").Append(Num(cam.rect.x)).Append(',').Append(Num(cam.rect.y)).Append(',').Append(Num(cam.rect.width)).Append(',').Append(Num(cam.rect.height));
+		if (cam != null) sb.Append(" rect=").Append(Nums(cam.rect.x, cam.rect.y, cam.rect.width, cam.rect.height));
 		foreach (IDescribable d in go.GetComponents<IDescribable>())
 		{
 			string s = d.Describe();
@@ -154,16 +159,16 @@ public class Player
 		foreach (Transform child in go.transform) Describe(child.gameObject, depth + 1, sb);
 	}
 
-	/// <summary>A number as the prefab files write it: invariant culture, at most 2 decimals.</summary>
-	static string Num(float v)
+	/// <summary>Numbers as the prefab files write them: invariant culture, at most 2 decimals, comma-joined.</summary>
+	static string Nums(params float[] values)
 	{
-		return ((float)Math.Round(v, 2) + 0f).ToString("0.##", CultureInfo.InvariantCulture);
+		return string.Join(",", values.Select(v => ((float)Math.Round(v, 2) + 0f).ToString("0.##", CultureInfo.InvariantCulture)));
 	}
 
 	public static int Main(string[] args)
 	{
 		string data = Environment.GetEnvironmentVariable("GAME_DATA") ?? "playerdata";
-		string screen = Environment.GetEnvironmentVariable("SCREEN") ?? "640x960";
+		string screen = Environment.GetEnvironmentVariable("SCREEN") ?? DefaultScreen;
 		for (int i = 0; i < args.Length - 1; i++)
 		{
 			if (args[i] == "--data") data = args[i + 1];

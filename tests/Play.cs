@@ -12,7 +12,7 @@ public class Play
 	public readonly string DataDir;
 	public Player Player;
 
-	public Play(string dataDir = null, string screen = "640x960")
+	public Play(string dataDir = null, string screen = Player.DefaultScreen)
 	{
 		DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "doll-test-" + Guid.NewGuid().ToString("N"));
 		Scenes.DebugFlg = false;

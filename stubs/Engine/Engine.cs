@@ -60,7 +60,6 @@ namespace UnityEngine
 			Directory.CreateDirectory(DataPath);
 			PlayerPrefs.Reload();
 			Resources.ClearCache();
-			Screen.SetResolution(640, 960, true);
 			Input.gyro = new Gyroscope();
 			RestoreStatics();
 		}
