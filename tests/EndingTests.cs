@@ -3,6 +3,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 using Random = UnityEngine.Random;
 
 public class EndingTests
@@ -21,25 +22,12 @@ public class EndingTests
 	// The logo (endingFinish 2), the music box (clear message), the footer (posting choice), "next": the gallery choice.
 	static readonly string[] ToGalleryChoice = { "tap EDLogo", "wait 6", "tap MusicBox", "wait 1", "tap FooterBtn", "wait 1", "tap BtnNext", "wait 1" };
 
-	/// <summary>Saved prefs, then from the title into MainScene past its splash.</summary>
-	static Play Game(string prefs)
-	{
-		Play p = Play.Saved(prefs);
-		Do(p, "wait 1", "tap BtnStart", "wait 9");
-		return p;
-	}
-
 	/// <summary>Runs player commands; each tap must find its button.</summary>
 	static void Do(Play p, params string[] lines)
 	{
 		foreach (string l in lines) Assert.Equal("", p.Run(l));
 	}
 
-	static string Since(int mark) { return string.Join("\n", Engine.LogLines.Skip(mark)); }
-	static string Sprite(string path) { return Play.Get<UISprite>(path).spriteName; }
-	static string Text(string path) { return Play.Get<UILabel>(path).text; }
-	static bool Shown(string path) { return Play.Find(path) != null; }
-	static GameDataMng Data { get { return Play.Get<GameDataMng>("GameManager"); } }
 
 	/// <summary>A table's text column (6) at a row, as the footer shows it.</summary>
 	static string Line(string table, int row)

@@ -2,25 +2,15 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 /// <summary>J14-J17: settings, fairy and video reward, fever, sharing; played from the player after the tutorial.</summary>
 public class FeverTests
 {
 	/// <summary>Starts MainScene past the title splash with the opening and tutorial done, plus the given ints/strings saved.</summary>
-	static Play InGame(string prefs = "")
-	{
-		var p = Play.Saved("iTutorialEndFlg=1 " + prefs);
-		p.Run("wait 2", "tap BtnStart", "wait 8");
-		return p;
-	}
-
-	/// <summary>The log printed since mark (an earlier Engine.LogLines.Count).</summary>
-	static string Since(int mark) { return string.Join("\n", Engine.LogLines.Skip(mark)); }
+	static Play InGame(string prefs = "") { return Game("iTutorialEndFlg=1 " + prefs); }
 
 	static string Today { get { DateTime d = DateTime.Now; return d.Year.ToString() + d.Month + d.Day; } }
-	static GameDataMng Data { get { return Play.Get<GameDataMng>("GameManager"); } }
-	static string Label(string path) { return Play.Get<UILabel>(path).text; }
-	static bool Shown(string path) { return Play.Find(path) != null; }
 
 	[Fact]
 	public void J14_SettingsOpenCloseSoundTiltAndWebView()
@@ -87,7 +77,7 @@ public class FeverTests
 		Assert.DoesNotContain("[url]", Since(mark));
 
 		p.Run("tap SettingPanel/BtnClose", "wait 1");
-		Assert.Equal("1", Label("FeverBtn/Text1"));
+		Assert.Equal("1", Text("FeverBtn/Text1"));
 	}
 
 	[Fact]
@@ -130,11 +120,11 @@ public class FeverTests
 		Assert.False(Shown("MoviePanel"));
 		Assert.True(Shown("AddMsg"));
 		Assert.Equal(1, Data.iSuperFeverNum);
-		Assert.Equal("1", Label("SuperFeverBtn/Text1"));
+		Assert.Equal("1", Text("SuperFeverBtn/Text1"));
 
 		p.Run("send VideoReward setVideoRewardUnity", "wait 1.5");
 		Assert.Equal(2, Data.iSuperFeverNum);
-		Assert.Equal("2", Label("SuperFeverBtn/Text1"));
+		Assert.Equal("2", Text("SuperFeverBtn/Text1"));
 		Assert.True(Shown("AddMsg"));
 	}
 
@@ -164,7 +154,7 @@ public class FeverTests
 		int mark = Engine.LogLines.Count;
 		Vector3 panel = Play.GM.goUIPanel.transform.localPosition;
 		p.Run("tap SuperFeverBtn", "tap Item1");
-		Assert.Equal("+5", Label("AddMobNo"));
+		Assert.Equal("+5", Text("AddMobNo"));
 		Assert.Contains("[audio] play fever", Since(mark));
 		Assert.Equal("fever2", Play.Get<UISprite>("Waku/Msg").spriteName);
 		Assert.True(Shown("TimeGuageText/TimeGuage"));
@@ -173,21 +163,21 @@ public class FeverTests
 		mark = Engine.LogLines.Count;
 		p.Run("wait 10.5", "tap Item2");
 		Assert.Equal(panel, Play.GM.goUIPanel.transform.localPosition);	// the fever tap's shake put the panel back
-		Assert.Equal("+1", Label("AddMobNo"));
+		Assert.Equal("+1", Text("AddMobNo"));
 		Assert.Contains("[audio] play BGM1", Since(mark));
 		Assert.False(Shown("Waku") || Shown("TimeGuageText"));
 		// The super fever button spent its last count and is gone; the fever button is back.
 		Assert.False(Shown("SuperFeverBtn"));
 		Assert.True(Shown("BtnSettingWigdet"));
-		Assert.Equal("2", Label("FeverBtn/Text1"));
+		Assert.Equal("2", Text("FeverBtn/Text1"));
 
 		p.Run("wait 1.5", "tap FeverBtn", "tap Item3");
-		Assert.Equal("+2", Label("AddMobNo"));
+		Assert.Equal("+2", Text("AddMobNo"));
 		Assert.Equal("fever3", Play.Get<UISprite>("Waku/Msg").spriteName);
 		p.Run("wait 10.5", "tap Item4");
-		Assert.Equal("+1", Label("AddMobNo"));
-		Assert.Equal("1", Label("FeverBtn/Text1"));
-		Assert.Equal(45 - 9, int.Parse(Label("TotalCounter/Number")));
+		Assert.Equal("+1", Text("AddMobNo"));
+		Assert.Equal("1", Text("FeverBtn/Text1"));
+		Assert.Equal(45 - 9, int.Parse(Text("TotalCounter/Number")));
 	}
 
 	[Fact]
@@ -195,11 +185,11 @@ public class FeverTests
 	{
 		var p = InGame("clearFlg=1 iFeverNum=1");
 		p.Run("tap Item1");
-		Assert.Equal("+2", Label("AddMobNo"));
+		Assert.Equal("+2", Text("AddMobNo"));
 		p.Run("wait 1.5", "tap FeverBtn", "tap Item2");
-		Assert.Equal("+4", Label("AddMobNo"));
+		Assert.Equal("+4", Text("AddMobNo"));
 		p.Run("wait 10.5", "tap Item3");
-		Assert.Equal("+2", Label("AddMobNo"));
+		Assert.Equal("+2", Text("AddMobNo"));
 		Assert.False(Shown("FeverBtn"));
 	}
 
@@ -213,7 +203,7 @@ public class FeverTests
 		p.Run("wait 2");
 		Assert.Contains("[share] text=\"https://twitter.example.com/share\"", p.Log);
 		Assert.True(Shown("Items") && Shown("BtnSettingWigdet") && Shown("Panel/Camera") && Shown("TotalCounter"));
-		Assert.Equal("1", Label("FeverBtn/Text1"));
+		Assert.Equal("1", Text("FeverBtn/Text1"));
 		Assert.Equal(Today, PlayerPrefs.GetString("sTweetTime"));
 
 		int mark = Engine.LogLines.Count;

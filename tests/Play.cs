@@ -48,8 +48,22 @@ public class Play
 		return new Play(DataDir);
 	}
 
+	/// <summary>Saved prefs, then from the title into MainScene past its splash; each command finds its target.</summary>
+	public static Play Game(string prefs)
+	{
+		Play p = Saved(prefs);
+		Assert.Equal("", p.Run("wait 1", "tap BtnStart", "wait 9"));
+		return p;
+	}
+
 	public string Log { get { return string.Join("\n", Engine.LogLines); } }
 	public static GameObject Find(string path) { return Player.Find(path).FirstOrDefault(); }
 	public static T Get<T>(string path) where T : Component { GameObject g = Find(path); return g == null ? null : g.GetComponent<T>(); }
 	public static GameManager GM { get { return Get<GameManager>("GameManager"); } }
+	public static GameDataMng Data { get { return Get<GameDataMng>("GameManager"); } }
+	public static bool Shown(string path) { return Find(path) != null; }
+	public static string Sprite(string path) { return Get<UISprite>(path).spriteName; }
+	public static string Text(string path) { return Get<UILabel>(path).text; }
+	/// <summary>The log printed since mark (an earlier Engine.LogLines.Count).</summary>
+	public static string Since(int mark) { return string.Join("\n", Engine.LogLines.Skip(mark)); }
 }

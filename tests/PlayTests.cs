@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 using Random = UnityEngine.Random;
 
 public class PlayTests
@@ -12,21 +13,11 @@ public class PlayTests
 	const string Skin = Done + "iPartsNo1=2 iPartsNo2=1 iSkinChangeFlg=1 ";
 	const string Dressed = Skin + "iPartsNo3=1 iPartsNo4=2 iPartsNo5=3 iPersonality=1 ";
 
-	/// <summary>A game started from the title past the opening, with "key=value" ints saved first.</summary>
-	static Play Game(string prefs)
-	{
-		var p = Play.Saved(prefs);
-		p.Run("wait 1", "tap BtnStart", "wait 9");
-		return p;
-	}
-
 	static void Taps(Play p, int item, int n)
 	{
 		for (int i = 0; i < n; i++) p.Run("tap Item" + item, "wait 0.3");
 	}
 
-	static string Sprite(string path) { return Play.Get<UISprite>(path).spriteName; }
-	static string Text(string path) { return Play.Get<UILabel>(path).text; }
 	static float Fill(string path) { return Play.Get<UISprite>(path).fillAmount; }
 	static int Pref(string key) { return PlayerPrefs.GetInt(key); }
 
