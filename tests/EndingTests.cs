@@ -151,7 +151,7 @@ public class EndingTests
 		Assert.False(Shown("BtnClearResetWigdet") || Shown("ClearMsg") || Shown("MusicBox") || Shown("TutorialPanel"));
 		Assert.True(Shown("Panel/CharaStand") && Shown("Items/Item1") && Shown("BtnSettingWigdet") && Shown("Panel/Camera"));
 		Assert.Equal("12", Text("TotalCounter/Number"));
-		Assert.Contains("[audio] play BGM1 (loop)", Since(mark));
+		Assert.Contains("[audio] play " + Bgm + " (loop)", Since(mark));
 		Assert.Equal(0, Data.iNowSection);
 		Assert.Equal(0, PlayerPrefs.GetInt("iNowSection"));
 		Assert.Equal(1, PlayerPrefs.GetInt("iTutorialEndFlg"));
@@ -245,7 +245,7 @@ public class EndingTests
 		Do(p, "tap BackBtn", "wait 2");
 		Assert.False(Shown("GalleryBg") || Shown("BackBtn") || Shown("CommonText") || Shown("ReadOverlay") || Shown("CharaStandSkin"));
 		Assert.True(Shown("Panel/CharaStand") && Shown("Items/Item1") && Shown("BtnSettingWigdet") && Shown("Panel/Camera"));
-		Assert.Contains("[audio] play BGM1 (loop)", Since(mark));
+		Assert.Contains("[audio] play " + Bgm + " (loop)", Since(mark));
 		Assert.False(Data.bGalleryFlg);
 		Assert.Equal(0, Data.iPartsNo[1]);
 		Do(p, "tap Item2", "wait 1");

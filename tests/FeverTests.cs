@@ -28,12 +28,12 @@ public class FeverTests
 		mark = Engine.LogLines.Count;
 		p.Run("tap Btn/Sound");
 		Assert.False(Data.bSoundFlg);
-		Assert.Contains("[audio] stop BGM1", Since(mark));
+		Assert.Contains("[audio] stop " + Bgm, Since(mark));
 		p.Run("tap Btn/Sound");
 		Assert.True(Data.bSoundFlg);
-		Assert.Contains("[audio] play BGM1", Since(mark));
+		Assert.Contains("[audio] play " + Bgm, Since(mark));
 
-		GyroControl gyro = Play.Get<GyroControl>("Bg1");
+		GyroControl gyro = Play.Get<GyroControl>(Bg);
 		p.Run("tap Btn/Gyro");
 		Assert.False(gyro.enabled);
 		Assert.Equal("button_off", Play.Get<UISprite>("Btn/Gyro").spriteName);
@@ -164,7 +164,7 @@ public class FeverTests
 		p.Run("wait 10.5", "tap Item2");
 		Assert.Equal(panel, Play.GM.goUIPanel.transform.localPosition);	// the fever tap's shake put the panel back
 		Assert.Equal("+1", Text("AddMobNo"));
-		Assert.Contains("[audio] play BGM1", Since(mark));
+		Assert.Contains("[audio] play " + Bgm, Since(mark));
 		Assert.False(Shown("Waku") || Shown("TimeGuageText"));
 		// The super fever button spent its last count and is gone; the fever button is back.
 		Assert.False(Shown("SuperFeverBtn"));

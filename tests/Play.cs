@@ -61,6 +61,9 @@ public class Play
 	public static T Get<T>(string path) where T : Component { GameObject g = Find(path); return g == null ? null : g.GetComponent<T>(); }
 	public static GameManager GM { get { return Get<GameManager>("GameManager"); } }
 	public static GameDataMng Data { get { return Get<GameDataMng>("GameManager"); } }
+	/// <summary>The hour's background (Bg1 by day, Bg2 in the evening, Bg3 at night) and its music.</summary>
+	public static string Bg { get { return Data.sBgName; } }
+	public static string Bgm { get { return "BGM" + Bg.Substring(2); } }
 	public static bool Shown(string path) { return Find(path) != null; }
 	public static string Sprite(string path) { return Get<UISprite>(path).spriteName; }
 	public static string Text(string path) { return Get<UILabel>(path).text; }
