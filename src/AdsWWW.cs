@@ -12,7 +12,7 @@ public class AdsWWW : MonoBehaviour
 
 	/// <summary>
 	/// Waits until the request finishes or fTimeOut seconds pass, whichever comes first; on timeout
-	/// the request is left unfinished, so callers must check error and text themselves.
+	/// the request is left unfinished, so callers must check isDone and error themselves.
 	/// </summary>
 	IEnumerator ResponceCheckForTimeOutWWW(WWW www, float fTimeOut) 
 	{
@@ -59,6 +59,7 @@ public class AdsWWW : MonoBehaviour
 
 		// Only the Android keys are read and written here, even on iOS, in both dev and pub modes.
 		int iFileVer = 0;
+		int iServerVer = 0;
 		if(AdsManager.instance.C_AdsWWWInfo.bModeDev)
 		{
 			iFileVer = PlayerPrefs.GetInt("AdsVer_AndroidDev", 0);
@@ -77,7 +78,7 @@ public class AdsWWW : MonoBehaviour
 		bool bFileLoad = false;
 
 		yield return StartCoroutine(ResponceCheckForTimeOutWWW(wwwVer, AdsManager.instance.C_AdsWWWInfo.fTimeOut));
-		if (wwwVer.error != null)
+		if (!wwwVer.isDone || wwwVer.error != null)
 		{
 			if(bDebugLog)
 			{
@@ -90,6 +91,7 @@ public class AdsWWW : MonoBehaviour
 				AdsManager.instance.AdAwake();
 				yield break;
 			}
+			iServerVer = iFileVer;
 			bChkLocal = true;
 		}
 		else
@@ -100,7 +102,8 @@ public class AdsWWW : MonoBehaviour
 			}
 			// The server version must parse as an integer. A cached version that is equal or newer
 			// means the local file is reused, e.g. server 3 and cached 3 reads the cache.
-			if(int.Parse(wwwVer.text) <= iFileVer)
+			iServerVer = int.Parse(wwwVer.text);
+			if(iServerVer <= iFileVer)
 			{
 				if(bDebugLog)
 				{
@@ -119,7 +122,7 @@ public class AdsWWW : MonoBehaviour
 			WWW www = new WWW("file://" + Application.temporaryCachePath + "/" + AdsManager.instance.C_AdsWWWInfo.Setting);
 
 			yield return StartCoroutine(ResponceCheckForTimeOutWWW(www, AdsManager.instance.C_AdsWWWInfo.fTimeOut));
-			if (www.error != null)
+			if (!www.isDone || www.error != null)
 			{			
 				if(bDebugLog)
 				{
@@ -156,7 +159,7 @@ public class AdsWWW : MonoBehaviour
 			WWW www = new WWW(AdsManager.instance.C_AdsWWWInfo.URL + AdsManager.instance.C_AdsWWWInfo.Setting);
 			
 			yield return StartCoroutine(ResponceCheckForTimeOutWWW(www, AdsManager.instance.C_AdsWWWInfo.fTimeOut));
-			if (www.error != null)
+			if (!www.isDone || www.error != null)
 			{
 				if(bDebugLog)
 				{
@@ -185,14 +188,15 @@ public class AdsWWW : MonoBehaviour
 
 
 				// The version is stored only after the file is written, so a failed download never
-				// marks a stale cache as current.
+				// marks a stale cache as current. With no server version (its request failed) the
+				// cached number is kept.
 				if(AdsManager.instance.C_AdsWWWInfo.bModeDev)
 				{
-					PlayerPrefs.SetInt("AdsVer_AndroidDev", int.Parse(wwwVer.text));
+					PlayerPrefs.SetInt("AdsVer_AndroidDev", iServerVer);
 				}
 				else
 				{
-					PlayerPrefs.SetInt("AdsVer_AndroidPub", int.Parse(wwwVer.text));		
+					PlayerPrefs.SetInt("AdsVer_AndroidPub", iServerVer);		
 				}
 
 				PlayerPrefs.Save();

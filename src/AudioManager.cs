@@ -99,7 +99,7 @@ public class AudioManager : MonoBehaviour
 		// here.
 		if(null != IE_coroutine)
 		{
-			StopCoroutine("IE_EffectStopAudio");
+			StopCoroutine(IE_coroutine);
 			IE_coroutine	=	null;
 		}
 		_BGM_DestroyALL(true);
@@ -203,6 +203,15 @@ public class AudioManager : MonoBehaviour
 		}
 
 		_SE_SetData(AudioLoadName, false, Volume, LoopFlg);
+		// A name already loaded keeps its slot; the volume and loop asked for here still apply.
+		for(int i = 0; i < MAX_SE_SOURCE; i++)
+		{
+			if(AudioLoadName == SEname[i] && null != SEsource[i])
+			{
+				SEsource[i].volume	=	Volume;
+				SEsource[i].loop	=	LoopFlg;
+			}
+		}
 		
 		PlayAudio(MAX_SE_SOURCE, AudioLoadName, ref SEname, ref SEsource);
     }
@@ -443,6 +452,8 @@ public class AudioManager : MonoBehaviour
 		if(null != AudioSourceType[IndexCount])
 		{
 			AudioSourceType[IndexCount].Stop();
+			// The volume goes back, so the next play of this name is heard.
+			AudioSourceType[IndexCount].volume = fVol;
 		}
 
 		//コルーチンを抜けられていたかどうか判定

@@ -40,9 +40,7 @@ public class AudioManagerBk : MonoBehaviour {
 	}
 	
 	public void playSE ( string strSEName = "" ,bool isLoop = false){
-		if ( isLoop ){
-			SEsource.loop = true;
-		}
+		SEsource.loop = isLoop;
 		SEsource.Stop();
 		SEsource.clip = Resources.Load("SE/"+strSEName) as AudioClip;
 		SEsource.Play();

@@ -25,6 +25,8 @@ public class BtnActController : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
+		// A new scene starts with the help panel closed.
+		itapCnt = 0;
 	}
 	
 	public IEnumerator gameSceneMove(){
@@ -106,14 +108,17 @@ public class BtnActController : MonoBehaviour {
 		AndroidJavaClass player = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject activity = player.GetStatic<AndroidJavaObject>("currentActivity");
 		cls.CallStatic("showWall",activity);
+		activity.Dispose();
+		player.Dispose();
+		cls.Dispose();
 	}	
 	
 	public void showHelp(){
 		// Needs an object named Panel in the scene.
 		UIPanel = GameObject.Find("Panel");
 
-		// Odd taps open the help panel and even taps close it. itapCnt is static, so the count
-		// carries over between scenes.
+		// Odd taps open the help panel and even taps close it; Start and delHelpObj set the count
+		// back to 0.
 		itapCnt++;
 		if(itapCnt == 1){
 			resHelpPanel = MyLibrary.MyMethod._ObjectInstanceStartRetrun("Prefabs/GameSecne/HelpPanelTop",UIPanel.transform);
@@ -135,6 +140,7 @@ public class BtnActController : MonoBehaviour {
 		Destroy(resHelpPanel);
 		resHelpPanel = null;
 		Resources.UnloadUnusedAssets();
+		itapCnt = 0;
 	}
 	
 }

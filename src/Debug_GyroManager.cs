@@ -18,7 +18,6 @@ public class Debug_GyroManager : MonoBehaviour {
 	private void Reset()
 	{
 		GUI_ViewSeting();
-		ViewText();
 	}
 
 	private void Start()
@@ -33,8 +32,7 @@ public class Debug_GyroManager : MonoBehaviour {
 		// The clamped, offset value from GyroManager, shown next to the raw gravity for
 		// comparison.
 		Debug_Text[2] = "vec3_Gyro:"          + ReturnFloat(GyroManager.Instance.vec3_Gyro);
-		
-		ViewText();
+		// The label itself is drawn by OnGUI, the only place GUI calls may run.
 	}
 	
 	private void OnGUI()
@@ -47,9 +45,10 @@ public class Debug_GyroManager : MonoBehaviour {
 	*/
 	private void GUI_ViewSeting()
 	{
-		Texture2D GUITexture = new Texture2D(100,100);
-		// Sets the texture that becomes the label background.
-		GUITexture.SetPixel(100,100,Color.black);
+		Texture2D GUITexture = new Texture2D(1,1);
+		// Sets the texture that becomes the label background: one black pixel, stretched.
+		GUITexture.SetPixel(0,0,Color.black);
+		GUITexture.Apply();
 		
 		guiStyle = new GUIStyle();
 		guiStyle.fontSize                = 20;

@@ -53,13 +53,13 @@ public class SystemTests
 		Assert.Same(go.GetComponent<AudioManager>(), am);
 		int sources = go.GetComponents<AudioSource>().Length;
 
-		// A name loads once and keeps its first settings; playing it again restarts it.
+		// A name loads once; playing it again restarts it, at the volume that call asks for.
 		Mark();
 		am._SE_Play("tap");
 		am._SE_PlayVolume("tap", 0.2f);
 		Assert.Equal(sources + 1, go.GetComponents<AudioSource>().Length);
 		AudioSource tap = Source(go, "tap");
-		Assert.Equal(1f, tap.volume);
+		Assert.Equal(0.2f, tap.volume);
 		Assert.Equal("[audio] play tap\n[audio] stop tap\n[audio] play tap", Since());
 
 		// Stopping all keeps a slot loaded with the keep flag, unless forced.
@@ -83,6 +83,27 @@ public class SystemTests
 		am._BGM_Play("BGMtitle");
 		Assert.Equal("[audio] play BGMtitle (loop)", Since());
 		Assert.Equal(0f, am._BGM_ReturnAudioLength("BGM1"));
+
+		// A fade-out ends stopped at the volume it began with, so the name plays aloud again; destroying
+		// all stops a running fade, which then leaves alone the sound that takes its slot.
+		am._Audio_DestroyALL();
+		am._BGM_SetData("BGM2", false, 0.8f, true);
+		am._BGM_Play("BGM2");
+		am._BGM_EffectStop("BGM2", 0.5f);
+		p.Run("wait 1");
+		AudioSource bgm2 = Source(go, "BGM2");
+		Assert.False(bgm2.isPlaying);
+		Assert.Equal(0.8f, bgm2.volume);
+		am._BGM_Play("BGM2");
+		am._BGM_EffectStop("BGM2", 1f);
+		p.Run("wait 0.1");
+		am._Audio_DestroyALL();
+		am._BGM_SetData("BGM4", false, 1f, true);
+		am._BGM_Play("BGM4");
+		p.Run("wait 1.5");
+		AudioSource bgm4 = Source(go, "BGM4");
+		Assert.True(bgm4.isPlaying);
+		Assert.Equal(1f, bgm4.volume);
 
 		// With sound off nothing loads or plays (the length of a name not loaded is 0).
 		GameDataMng data = Play.Get<GameDataMng>("GameManager");
@@ -134,6 +155,11 @@ public class SystemTests
 		Assert.Contains("playing bgm02 playing ok", p.Run("show AudioManagerBk"));
 		p.Run("send AudioManagerBk playSE tap");
 		Assert.Contains("playing bgm02 playing tap", p.Run("show AudioManagerBk"));
+		// A looping effect, then a one-shot one: the second plays once.
+		Mark();
+		AudioManagerBk.instance.playSE("ok", true);
+		AudioManagerBk.instance.playSE("tap");
+		Assert.EndsWith("[audio] play ok (loop)\n[audio] stop ok\n[audio] play tap", Since());
 	}
 
 	[Fact]
@@ -149,6 +175,7 @@ public class SystemTests
 		Assert.Equal(rest.y + 6f, bg.localPosition.y, 3);
 		Assert.Equal(1f, bg.localRotation.eulerAngles.x, 2);
 		Assert.Contains("vec3_Gyro:( X:-0.10 Y: 0.10 Z: 0.00 )", p.Run("show Debug_GyroManager"));
+		Assert.DoesNotContain("[exception]", p.Log);	// its label is drawn in OnGUI alone
 
 		p.Run("tap BtnSettingWigdet", "wait 1", "tap Gyro", "wait 0.5");
 		Assert.Equal("button_off", Play.Get<UISprite>("Gyro").spriteName);
@@ -222,12 +249,13 @@ public class SystemTests
 		return new Uri(dir + "/").AbsoluteUri;
 	}
 
-	/// <summary>A start whose ads object has the given URL (the setting); returns AdAwake's line.</summary>
-	static string AdsStart(string data, string url)
+	/// <summary>A start whose ads object has the given URL and time-out (the settings); returns AdAwake's line.</summary>
+	static string AdsStart(string data, string url, float timeOut = 5f)
 	{
 		var p = new Play(data);
 		AdsManager.instance.C_AdsWWWInfo.URL = url;
-		p.Run("wait 1");
+		AdsManager.instance.C_AdsWWWInfo.fTimeOut = timeOut;
+		p.Run("wait " + (2 * timeOut + 1));
 		Assert.DoesNotContain("[exception]", p.Log);
 		return Engine.LogLines.Single(l => l.StartsWith("[ads] AdAwake"));
 	}
@@ -264,6 +292,56 @@ public class SystemTests
 		File.Delete(Path.Combine(srv, "ads.json"));
 		Assert.Contains(defaults, AdsStart(data, url));
 		Assert.Equal(2, PlayerPrefs.GetInt("AdsVer_AndroidPub"));
+		// Version request failing, cache gone: the server's settings, the cached version kept.
+		Server(srv, 3, 55);
+		File.Delete(Path.Combine(srv, "version.txt"));
+		File.Delete(cache);
+		Assert.Contains("banner1 switch=55 ", AdsStart(data, url));
+		Assert.Equal(2, PlayerPrefs.GetInt("AdsVer_AndroidPub"));
+
+		// A server slower than the time-out is a failed request: for the version (nothing cached), then
+		// for the settings after a newer version.
+		string fresh = Path.Combine(root, "fresh");
+		using (var slow = new SlowServer("version.txt"))
+			Assert.Contains(defaults, AdsStart(fresh, slow.Url, 2));
+		using (var slow = new SlowServer("ads.json"))
+			Assert.Contains(defaults, AdsStart(fresh, slow.Url, 2));
+		Assert.Equal(0, PlayerPrefs.GetInt("AdsVer_AndroidPub"));
+	}
+
+	/// <summary>An HTTP server on this machine that answers version 9 and never answers the one file named.</summary>
+	sealed class SlowServer : IDisposable
+	{
+		readonly System.Net.Sockets.TcpListener listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		readonly List<System.Net.Sockets.TcpClient> held = new List<System.Net.Sockets.TcpClient>();
+		public readonly string Url;
+
+		public SlowServer(string never)
+		{
+			listener.Start();
+			Url = "http://" + listener.LocalEndpoint + "/";
+			System.Threading.Tasks.Task.Run(async () =>
+			{
+				while (true)
+				{
+					var client = await listener.AcceptTcpClientAsync();
+					lock (held) held.Add(client);
+					var stream = client.GetStream();
+					var reader = new StreamReader(stream);
+					string request = await reader.ReadLineAsync() ?? "";
+					while (!string.IsNullOrEmpty(await reader.ReadLineAsync())) { }	// the headers
+					if (request.Contains(never)) continue;
+					await stream.WriteAsync(System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 1\r\nConnection: close\r\n\r\n9"));
+					client.Close();
+				}
+			});
+		}
+
+		public void Dispose()
+		{
+			listener.Stop();
+			lock (held) foreach (var c in held) c.Close();
+		}
 	}
 
 	[Fact]

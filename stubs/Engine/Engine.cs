@@ -46,6 +46,7 @@ namespace UnityEngine
 		public static int FrameCount { get; private set; }
 		internal static double Now;
 		internal static readonly List<string> GuiLabels = new List<string>();
+		internal static bool InGUI;
 
 		/// <summary>Starts a clean engine: no objects, no saved prefs loaded, time 0, the game's statics
 		/// back to their first values. Prefs and caches live under dataPath.</summary>
@@ -157,8 +158,10 @@ namespace UnityEngine
 			RunInvokes();
 
 			GuiLabels.Clear();
+			InGUI = true;
 			foreach (MonoBehaviour mb in LiveBehaviours())
 				if (mb.started && mb.enabledFlag && Runs(mb)) Call(mb, "OnGUI");
+			InGUI = false;
 
 			foreach (var d in timedDestroys.Where(d => d.Item2 <= Now + 1e-6).ToList())
 			{

@@ -352,6 +352,7 @@ namespace UnityEngine
 		public readonly int width, height;
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 		public void SetPixel(int x, int y, Color color) { }
+		public void Apply() { }
 	}
 
 	public class GUIStyleState
@@ -364,10 +365,15 @@ namespace UnityEngine
 		public int fontSize;
 		public GUIStyleState normal = new GUIStyleState();
 	}
+	/// <summary>Only inside OnGUI, as the engine allows.</summary>
 	public static class GUI
 	{
 		/// <summary>Kept for the player's `show` until the next frame's OnGUI.</summary>
-		public static void Label(Rect position, string text, GUIStyle style) { Engine.GuiLabels.Add(text); }
-		public static void Label(Rect position, string text) { Engine.GuiLabels.Add(text); }
+		public static void Label(Rect position, string text, GUIStyle style) { Label(position, text); }
+		public static void Label(Rect position, string text)
+		{
+			if (!Engine.InGUI) throw new ArgumentException("You can only call GUI functions from inside OnGUI.");
+			Engine.GuiLabels.Add(text);
+		}
 	}
 }

@@ -1,7 +1,7 @@
 // Stand-in for the engine's Android bridge (AndroidJavaClass, AndroidJavaObject): there is no Java VM; calls are logged.
 namespace UnityEngine
 {
-	public class AndroidJavaObject
+	public class AndroidJavaObject : System.IDisposable
 	{
 		/// <summary>The Java class, or for an object got from a static field, "Class.field".</summary>
 		public string className { get; private set; }
@@ -20,6 +20,9 @@ namespace UnityEngine
 		{
 			Debug.Log("[android] " + className + "." + methodName + "(" + string.Join(", ", args ?? new object[0]) + ")");
 		}
+
+		/// <summary>Releases the Java reference; with no Java VM there is none to release.</summary>
+		public void Dispose() { }
 
 		public override string ToString() { return className; }
 	}
