@@ -165,7 +165,10 @@ public class CharaFaceChange_2 : MonoBehaviour
 		FaceIndex = NextFaceIndex;
 		
 		if(1 < C_Face[FaceIndex].stSpriteName.Length){
-			// Faces that blink switch at once with no cross-fade.
+			// Faces that blink switch at once with no cross-fade, and the back sprite of an
+			// earlier cross-fade no longer covers them.
+			if(null != uisCharaBackFace)
+				uisCharaBackFace.enabled = false;
 			this.StopCoroutine("MabatakiAnime");
 			this.StartCoroutine("MabatakiAnime");
 		}else{

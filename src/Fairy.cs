@@ -65,7 +65,8 @@ public class Fairy : MonoBehaviour {
         if (!uisaTarget) {
             yield break;
         }
-        fBlinkTime = 0f;
+        // Update's timer is held off until this blink ends, so only one blink runs at a time.
+        fBlinkTime = float.NegativeInfinity;
         (uisaTarget).enabled = false;
         uisaTarget.ResetToBeginning();
         yield return new WaitForSeconds(UnityEngine.Random.Range(9f,10f));
@@ -76,6 +77,7 @@ public class Fairy : MonoBehaviour {
         yield return new WaitForSeconds(fClearBlinkTime);
         (uisaTarget).enabled = false;
         uisaTarget.ResetToBeginning();
+        fBlinkTime = 0f;
     }
 
     void OnDestroy() {

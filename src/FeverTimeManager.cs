@@ -283,6 +283,8 @@ public class FeverTimeManager : MonoBehaviour {
 				goFairy = null;
 			}
 		}
+		// A tap on a fairy already flying away leaves no fairy here to clear the flag with.
+		bFairyTapFlg = false;
 	}
 
 	/// <summary>
@@ -519,6 +521,8 @@ public class FeverTimeManager : MonoBehaviour {
 
 		// 妖精を削除する
 		if ( null != goFairy ) {
+			// The first fairy's explanation has not come up yet: it waits for the next fairy.
+			CancelInvoke("showFirstMsg");
 			Destroy(goFairy);
 			goFairy = null;
 			iTweenPath.paths.Clear();

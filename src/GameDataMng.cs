@@ -319,7 +319,7 @@ public class GameDataMng : MonoBehaviour {
 		return PlayerPrefs.GetString("sTweetTime");
 	}
 	public void setTweetTime() {
-		string sSaveTime = System.DateTime.Now.Year.ToString()+System.DateTime.Now.Month.ToString()+System.DateTime.Now.Day.ToString();
+		string sSaveTime = System.DateTime.Now.Year.ToString()+System.DateTime.Now.Month.ToString("00")+System.DateTime.Now.Day.ToString("00");
 		PlayerPrefs.SetString("sTweetTime",sSaveTime);
 		PlayerPrefs.Save();
 	}
@@ -331,7 +331,7 @@ public class GameDataMng : MonoBehaviour {
 		return PlayerPrefs.GetString("sLineTime");
 	}
 	public void setLineTime() {
-		string sSaveTime = System.DateTime.Now.Year.ToString()+System.DateTime.Now.Month.ToString()+System.DateTime.Now.Day.ToString();
+		string sSaveTime = System.DateTime.Now.Year.ToString()+System.DateTime.Now.Month.ToString("00")+System.DateTime.Now.Day.ToString("00");
 		PlayerPrefs.SetString("sLineTime",sSaveTime);
 		PlayerPrefs.Save();
 	}

@@ -926,11 +926,12 @@ public class GameManager : MonoBehaviour
 		GCtalkingframemanager = this.gameObject.GetComponent<TalkingFrameManager>();
 
 		// If the opening has not been seen, this scene is replaced. The arrays are then never
-		// allocated, so nothing here should run.
+		// allocated, so the component is turned off and its Start and Update don't run.
 		if(PlayerPrefs.GetInt("iOPShowFlg",0) == 0)
 		{
 			// まだオープニングを見ていなかったらOP表示
 			Application.LoadLevel("OpenningScene");
+			enabled = false;
 		}else
 		{
 
@@ -1192,7 +1193,7 @@ public class GameManager : MonoBehaviour
 		//ゲーム内容を表示させる
 		if(gDM.iTutorialEndFlg == 1)
 		{
-			string thisDay = System.DateTime.Now.Year.ToString() + System.DateTime.Now.Month.ToString() + System.DateTime.Now.Day.ToString();
+			string thisDay = System.DateTime.Now.Year.ToString() + System.DateTime.Now.Month.ToString("00") + System.DateTime.Now.Day.ToString("00");
 
 			if(PlayerPrefs.GetString("gameStart",string.Empty) != thisDay)
 			{
@@ -3355,7 +3356,7 @@ public class GameManager : MonoBehaviour
 		Destroy(goAccessory3);
 		goAccessory3 = null;
 		callMainChara();
-		for(int i = 1; i <= gSEM.iSectionNum; i++)
+		for(int i = 1; i < gSEM.iSectionNum; i++)
 		{
 			callParts(i);
 		}
@@ -3505,7 +3506,7 @@ public class GameManager : MonoBehaviour
 
 	private bool chkLineDate()
 	{
-		string nowDate = System.DateTime.Now.Year.ToString() + System.DateTime.Now.Month.ToString() + System.DateTime.Now.Day.ToString();
+		string nowDate = System.DateTime.Now.Year.ToString() + System.DateTime.Now.Month.ToString("00") + System.DateTime.Now.Day.ToString("00");
 		string prefsDate = gDM.getLineTime();
 		if(prefsDate == string.Empty)
 		{
@@ -3547,7 +3548,7 @@ public class GameManager : MonoBehaviour
 
 	private bool chkTweetDate()
 	{
-		string nowDate = System.DateTime.Now.Year.ToString() + System.DateTime.Now.Month.ToString() + System.DateTime.Now.Day.ToString();
+		string nowDate = System.DateTime.Now.Year.ToString() + System.DateTime.Now.Month.ToString("00") + System.DateTime.Now.Day.ToString("00");
 		string prefsDate = gDM.getTweetTime();
 		if(prefsDate == string.Empty)
 		{

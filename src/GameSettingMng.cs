@@ -68,9 +68,8 @@ public class GameSettingMng : MonoBehaviour {
 	public void gameStartDate() {
 		// Only the first call ever writes; later launches keep the original value.
 		if(!PlayerPrefs.HasKey("gameStart")) {
-			// Month and day are not zero-padded, so the stored string varies in length and can be
-			// ambiguous: 2024-1-11 and 2024-11-1 both give "2024111".
-			string mTime = System.DateTime.Now.Year.ToString() + System.DateTime.Now.Month.ToString() + System.DateTime.Now.Day.ToString();
+			// Month and day are zero-padded, so every date gives its own eight digits.
+			string mTime = System.DateTime.Now.Year.ToString() + System.DateTime.Now.Month.ToString("00") + System.DateTime.Now.Day.ToString("00");
 			PlayerPrefs.SetString("gameStart",mTime);	
 			
 			PlayerPrefs.Save();
@@ -79,18 +78,17 @@ public class GameSettingMng : MonoBehaviour {
 
     public string getLineURL()
     {
-        // Only the Android value is returned on every platform; the iOS fields are never read
-        // here.
-        return AndroidLineUrl;
+        // An iPhone gets the iOS value, every other platform the Android one.
+        return Application.platform == RuntimePlatform.IPhonePlayer ? iOSLineUrl : AndroidLineUrl;
     }
 
     public string getTwitterURL()
     {
-        return AndroidTwitterUrl;
+        return Application.platform == RuntimePlatform.IPhonePlayer ? iOSTwitterUrl : AndroidTwitterUrl;
     }
 
     public string getReviewURL()
     {
-        return AndroidReviewUrl;
+        return Application.platform == RuntimePlatform.IPhonePlayer ? iOSReviewUrl : AndroidReviewUrl;
     }
 }

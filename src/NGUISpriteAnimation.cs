@@ -75,9 +75,9 @@ public class NGUISpriteAnimation : UISpriteAnimation {
 	*/
 	public void _AnimationStart(string NamePrefix = "",bool InitAnimationFlg = true){
 		
-		// Rebuilds the sprite list only for a non-empty argument; the argument itself is not
-		// stored.
+		// A non-empty argument becomes the prefix and the sprite list is rebuilt from it.
 		if( 0 != NamePrefix.Length ){
+			mPrefix = NamePrefix;
 			RebuildSpriteList();
 		}
 		

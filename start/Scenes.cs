@@ -137,9 +137,12 @@ public static class Scenes
 		gs.iFeverTimeKeisu = 2;
 		gs.fFairyTime = 20f;
 		gs.fFairyApperTime = 10f;
-		gs.AndroidLineUrl = gs.iOSLineUrl = "https://line.example.com/share";
-		gs.AndroidTwitterUrl = gs.iOSTwitterUrl = "https://twitter.example.com/share";
-		gs.AndroidReviewUrl = gs.iOSReviewUrl = "https://store.example.com/review";
+		gs.AndroidLineUrl = "https://line.example.com/share";
+		gs.AndroidTwitterUrl = "https://twitter.example.com/share";
+		gs.AndroidReviewUrl = "https://store.example.com/review";
+		gs.iOSLineUrl = "https://line.example.com/ios/share";
+		gs.iOSTwitterUrl = "https://twitter.example.com/ios/share";
+		gs.iOSReviewUrl = "https://store.example.com/ios/review";
 
 		Obj("AudioManager").AddComponent<AudioManager>();
 		Obj("VideoReward").AddComponent<VideoReward>();

@@ -10,7 +10,7 @@ public class FeverTests
 	/// <summary>Starts MainScene past the title splash with the opening and tutorial done, plus the given ints/strings saved.</summary>
 	static Play InGame(string prefs = "") { return Game("iTutorialEndFlg=1 " + prefs); }
 
-	static string Today { get { DateTime d = DateTime.Now; return d.Year.ToString() + d.Month + d.Day; } }
+	static string Today { get { return DateTime.Now.ToString("yyyyMMdd"); } }
 
 	[Fact]
 	public void J14_SettingsOpenCloseSoundTiltAndWebView()
@@ -96,6 +96,12 @@ public class FeverTests
 		p.Run("send GameManager reviewMove");
 		Assert.Equal(1, Data.iSuperFeverNum);
 		Assert.DoesNotContain("[url]", Since(mark));
+
+		// On an iPhone the review opens the iOS store's page.
+		p = InGame();
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		p.Run("tap BtnSettingWigdet", "wait 1", "tap Btn/Review");
+		Assert.Contains("[url] open https://store.example.com/ios/review", p.Log);
 	}
 
 	[Fact]
@@ -126,6 +132,31 @@ public class FeverTests
 		Assert.Equal(2, Data.iSuperFeverNum);
 		Assert.Equal("2", Text("SuperFeverBtn/Text1"));
 		Assert.True(Shown("AddMsg"));
+	}
+
+	[Fact]
+	public void TheFirstFairyBlinksOnceAtATimeAndAFeverBeforeItsMessageKeepsTheMessageForTheNext()
+	{
+		var p = InGame("iFeverNum=1");
+		for (int i = 0; i < 600 && !Shown("Fairy"); i++) p.Run("wait 0.05");
+		// Its eye blinks once, after 2 s of waiting and 9-10 s closed, then not again for over 2 s.
+		UISpriteAnimation eye = Play.Get<UISpriteAnimation>("Fairy/Eye");
+		int blinks = 0;
+		for (int i = 0; i < 280; i++)
+		{
+			bool was = eye.enabled;
+			p.Run("wait 0.05");
+			if (eye.enabled && !was) blinks++;
+		}
+		Assert.Equal(1, blinks);
+
+		// A fever started as the first fairy comes: it goes, and so does its explanation, till the next one.
+		p = InGame("iFeverNum=1");
+		for (int i = 0; i < 600 && !Shown("Fairy"); i++) p.Run("wait 0.05");
+		p.Run("tap FeverBtn", "wait 2");
+		Assert.DoesNotContain("[exception]", p.Log);
+		Assert.False(Shown("Fairy") || Shown("FairyMsg"));
+		Assert.Equal(0, PlayerPrefs.GetInt("iFirstMovieFlg"));
 	}
 
 	[Fact]

@@ -388,6 +388,10 @@ public class SystemTests
 		p.Run("wait 0.5");
 		Assert.Equal(1f, back.alpha);
 		Assert.Equal("cface_1_0", Play.Get<UISprite>("CharaFaceChange_2/Front").spriteName);
+		// A blinking face after it: the back sprite no longer covers the front one.
+		p.Run("send CharaFaceChange_2 SwitchFace Ft_03");
+		Assert.False(back.enabled);
+		Assert.Equal("cface_3_0", Play.Get<UISprite>("CharaFaceChange_2/Front").spriteName);
 	}
 
 	[Fact]
@@ -415,6 +419,9 @@ public class SystemTests
 		// A soft end lets the pass run on to the wrap and stops on the first frame.
 		p.Run("send NGUISpriteAnimation _AnimationStart", "send NGUISpriteAnimation _AnimationEnd");
 		Assert.Equal(new[] { "anim_1", "anim_2", "anim_3", "anim_4", "anim_1" }, Watch(p, s, 2f));
+		// Started with another prefix, it plays that prefix's sprites.
+		p.Run("send NGUISpriteAnimation _AnimationStart cface_1_", "send NGUISpriteAnimation _AnimationEnd");
+		Assert.Equal(new[] { "cface_1_0", "cface_1_1", "cface_1_2", "cface_1_0" }, Watch(p, s, 2f));
 	}
 
 	[Fact]
@@ -448,7 +455,7 @@ public class SystemTests
 		d.setReviewFlg();
 		d.setTweetTime();
 		d.setLineTime();
-		string today = DateTime.Now.Year.ToString() + DateTime.Now.Month + DateTime.Now.Day;
+		string today = DateTime.Now.ToString("yyyyMMdd");
 		// The first start's date is written once.
 		PlayerPrefs.DeleteKey("gameStart");
 		gs.gameStartDate();

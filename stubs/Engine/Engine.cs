@@ -62,6 +62,7 @@ namespace UnityEngine
 			PlayerPrefs.Reload();
 			Resources.ClearCache();
 			Input.gyro = new Gyroscope();
+			Application.platform = RuntimePlatform.Android;
 			RestoreStatics();
 		}
 

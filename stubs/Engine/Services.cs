@@ -111,8 +111,12 @@ namespace UnityEngine
 		public static void DeleteAll() { values.Clear(); }
 	}
 
+	public enum RuntimePlatform { Android, IPhonePlayer }
+
 	public static class Application
 	{
+		/// <summary>The device the game runs on: an Android phone, unless a test makes it an iPhone.</summary>
+		public static RuntimePlatform platform = RuntimePlatform.Android;
 		public static bool isPlaying { get { return true; } }
 		public static string loadedLevelName { get { return Engine.SceneName; } }
 		public static string persistentDataPath { get { return Engine.DataPath; } }
