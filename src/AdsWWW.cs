@@ -218,7 +218,7 @@ public class AdsWWW : MonoBehaviour
 			case "banner":
 				// number is 1-based: number 1 fills CArr_AdsBanner[0]. Entries above
 				// iBannerNumInspector are skipped.
-				iNum = (int)C_adsData.number;
+				iNum = C_adsData.number;
 				if(iNum <= AdsManager.instance.iBannerNumInspector)
 				{
 					AdsManager.instance.CArr_AdsBanner[iNum-1].gcAdsBanner.C_AdsDataBanner.fSwitchTime = (float)C_adsData.switchTime;

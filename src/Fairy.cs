@@ -67,15 +67,15 @@ public class Fairy : MonoBehaviour {
         }
         // Update's timer is held off until this blink ends, so only one blink runs at a time.
         fBlinkTime = float.NegativeInfinity;
-        (uisaTarget).enabled = false;
+        uisaTarget.enabled = false;
         uisaTarget.ResetToBeginning();
         yield return new WaitForSeconds(UnityEngine.Random.Range(9f,10f));
         if (!uisaTarget) {
             yield break;
         }
-        (uisaTarget).enabled = true;
+        uisaTarget.enabled = true;
         yield return new WaitForSeconds(fClearBlinkTime);
-        (uisaTarget).enabled = false;
+        uisaTarget.enabled = false;
         uisaTarget.ResetToBeginning();
         fBlinkTime = 0f;
     }

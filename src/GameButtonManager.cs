@@ -42,8 +42,7 @@ public class GameButtonManager : MonoBehaviour
 		// int, or 0 with zeroFlg, sends the int. Then a non-empty string is sent alone, else no
 		// argument. The receiver must take the matching type.
 		if ( intArgument != 0 && strArgument != string.Empty ) {
-			string _strArgument = intArgument.ToString();
-			string[] _arg ={ _strArgument, strArgument };
+			string[] _arg ={ intArgument.ToString(), strArgument };
 			goTarget.SendMessage(functionName,_arg);
 		} else if( intArgument != 0 || (intArgument == 0 && zeroFlg) ) {
 			goTarget.SendMessage(functionName,intArgument);

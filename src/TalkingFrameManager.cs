@@ -844,8 +844,7 @@ public class TalkingFrameManager : MonoBehaviour {
     /// Prefabのcsvfileを読み込む.
     /// </summary>
     string[,] CSVLoad(TextAsset csvtext) {
-        string[,] GetStrings = SplitCsvGrid(csvtext.text);
-        return(GetStrings);
+        return SplitCsvGrid(csvtext.text);
     }
 
     /// <summary>
