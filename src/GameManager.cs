@@ -3957,8 +3957,7 @@ public class GameManager : MonoBehaviour
 			goPosting = null;
 		}else if(iShareType == 3)	//スクショSNS仮削除
 		{
-			GameObject tmpcamera = goPosCamera;
-			tmpcamera.SetActive(false);
+			goPosCamera.SetActive(false);
 			goSerifFotter.SetActive(false);
 
 			if(goIllust)
