@@ -724,10 +724,10 @@ public class GameManager : MonoBehaviour
 				{
 					switch(gDM.iPersonality)
 					{
-						case 3:
+						case (int)EnumList.PersonaEnum.NoWara:
 							uisaMabuta.namePrefix = "face_mabuta1";
 							break;
-						case 2:
+						case (int)EnumList.PersonaEnum.Exusive:
 							uisaMabuta.namePrefix = "face_mabuta5";
 							break;
 						default:
