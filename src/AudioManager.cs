@@ -424,11 +424,11 @@ public class AudioManager : MonoBehaviour
     /// Fades volume linearly to zero over StopTime, e.g. StopTime 2 and volume 1 gives 0.5 after 1
     /// second. A StopTime of 0 divides by zero.
     /// </summary>
-    IEnumerator IE_EffectStopAudio(int IndexCount, AudioSource[] AudioSourceType, float StopTime)
+    IEnumerator IE_EffectStopAudio(int SourceIndex, AudioSource[] AudioSourceType, float StopTime)
     {
     	float fStopTime = StopTime;
 
-        float fVol = AudioSourceType[IndexCount].volume;
+        float fVol = AudioSourceType[SourceIndex].volume;
 
     	while (true)
     	{
@@ -437,10 +437,10 @@ public class AudioManager : MonoBehaviour
 	        	fStopTime = 0;
 
 			// Ends early if the source was destroyed or stopped while fading.
-			if (null == AudioSourceType[IndexCount] || false == AudioSourceType[IndexCount].isPlaying)
+			if (null == AudioSourceType[SourceIndex] || false == AudioSourceType[SourceIndex].isPlaying)
 				break;
 
-	        AudioSourceType[IndexCount].volume = fStopTime * fVol / StopTime; // 音量漸減.
+	        AudioSourceType[SourceIndex].volume = fStopTime * fVol / StopTime; // 音量漸減.
 	        yield return 0;
 
 	        // Checked after the yield so that the zero volume is applied for one frame before
@@ -449,11 +449,11 @@ public class AudioManager : MonoBehaviour
 	        	break;
         }
 
-		if(null != AudioSourceType[IndexCount])
+		if(null != AudioSourceType[SourceIndex])
 		{
-			AudioSourceType[IndexCount].Stop();
+			AudioSourceType[SourceIndex].Stop();
 			// The volume goes back, so the next play of this name is heard.
-			AudioSourceType[IndexCount].volume = fVol;
+			AudioSourceType[SourceIndex].volume = fVol;
 		}
 
 		//コルーチンを抜けられていたかどうか判定
