@@ -1,4 +1,4 @@
-// Jobs J11-J13 (the ending, the gallery save and reset, the gallery browse) and the rules they rest on.
+// The ending, the gallery save and reset, the gallery browse, and the rules they rest on.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -44,7 +44,7 @@ public class EndingTests
 	}
 
 	[Fact]
-	public void J11_EndingAfterSection7RunsDollTalkProductionLinesLogoMusicBoxAndChoices()
+	public void EndingAfterSection7RunsDollTalkProductionLinesLogoMusicBoxAndChoices()
 	{
 		var p = Game(Sec6);
 		Random.InitState(3);
@@ -124,7 +124,7 @@ public class EndingTests
 	}
 
 	[Fact]
-	public void J12_SaveToAnEmptySlotThenTheResetStartsANewDoll()
+	public void SaveToAnEmptySlotThenTheResetStartsANewDoll()
 	{
 		var p = Game(Sec7 + "clearFlg=1 iItem5_1TapValue=70");
 		Do(p, DollTalk);
@@ -212,7 +212,7 @@ public class EndingTests
 	}
 
 	[Fact]
-	public void J13_GalleryFromSettingsReplaysASavedDollAndBackRestoresTheGame()
+	public void GalleryFromSettingsReplaysASavedDollAndBackRestoresTheGame()
 	{
 		var p = Game("iTutorialEndFlg=1 iNowSection=1 iItem1_2TapValue=3 GalleryPartsNo2=" + OtherDoll + " GalleryPersonality2=3 GalleryEndindType2=2");
 		Do(p, "tap BtnSettingWigdet", "wait 1", "tap SettingPanel/BtnGallery", "wait 1");
@@ -253,7 +253,7 @@ public class EndingTests
 	}
 
 	[Fact]
-	public void J13_SceneGalleryScene_FromTheTitleOpensTheGalleryAndReplaysASlot()
+	public void SceneGalleryScene_FromTheTitleOpensTheGalleryAndReplaysASlot()
 	{
 		var p = Play.Saved("iTutorialEndFlg=1 iGalleryFlg=1 GalleryPartsNo3=" + OtherDoll + " GalleryPersonality3=1 GalleryEndindType3=1");
 		Do(p, "wait 1", "tap BtnGallery", "wait 8");

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-/// <summary>J14-J17: settings, fairy and video reward, fever, sharing; played from the player after the tutorial.</summary>
+/// <summary>Settings, fairy and video reward, fever, sharing; played from the player after the tutorial.</summary>
 public class FeverTests
 {
 	/// <summary>Starts MainScene past the title splash with the opening and tutorial done, plus the given ints/strings saved.</summary>
@@ -13,7 +13,7 @@ public class FeverTests
 	static string Today { get { return DateTime.Now.ToString("yyyyMMdd"); } }
 
 	[Fact]
-	public void J14_SettingsOpenCloseSoundTiltAndWebView()
+	public void SettingsOpenCloseSoundTiltAndWebView()
 	{
 		var p = InGame();
 		int mark = Engine.LogLines.Count;
@@ -105,7 +105,7 @@ public class FeverTests
 	}
 
 	[Fact]
-	public void J15_FairyExplainsItselfThenItsVideoAndThePluginGiveASuperFever()
+	public void FairyExplainsItselfThenItsVideoAndThePluginGiveASuperFever()
 	{
 		var p = InGame();
 		p.Run("wait 21");
@@ -179,7 +179,7 @@ public class FeverTests
 	}
 
 	[Fact]
-	public void J16_FeverButtonsMultiplyTapsAndEndRestoringAll()
+	public void FeverButtonsMultiplyTapsAndEndRestoringAll()
 	{
 		var p = InGame("iSuperFeverNum=1 iFeverNum=2");
 		int mark = Engine.LogLines.Count;
@@ -225,7 +225,7 @@ public class FeverTests
 	}
 
 	[Fact]
-	public void J17_CameraButtonSharesAScreenshotAndGrantsAFeverOnceADay()
+	public void CameraButtonSharesAScreenshotAndGrantsAFeverOnceADay()
 	{
 		var p = InGame();
 		p.Run("tap Camera", "wait 0.5");

@@ -1,4 +1,4 @@
-// Jobs J6-J10 and J18 (tutorial, item and doll taps, section events, part change, the idle doll) and the rules they rest on.
+// The tutorial, item and doll taps, section events, part change, the idle doll, and the rules they rest on.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,7 +29,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void J6_TutorialStepsEveryTenTapsShowsCursorsAndEndsWithCameraButton()
+	public void TutorialStepsEveryTenTapsShowsCursorsAndEndsWithCameraButton()
 	{
 		var p = new Play();
 		p.Run("wait 1", "tap BtnStart", "wait 1", "tap BtnSkip", "wait 2", "tap BtnStart", "wait 9");
@@ -78,7 +78,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void J7_ItemTapFillsGaugesSavesTalksFromTheSectionTableAndComesBackAfterRestart()
+	public void ItemTapFillsGaugesSavesTalksFromTheSectionTableAndComesBackAfterRestart()
 	{
 		var p = Game(Skin + "iPartsNo3=4 iNowSection=3 iPersonality=2");
 		Assert.Equal("face_mabuta5", Sprite("FaceGroup/Mabuta"));
@@ -112,7 +112,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void J8_DollTapTapsARandomItemMovesTheDollAndPlaysItsSound()
+	public void DollTapTapsARandomItemMovesTheDollAndPlaysItsSound()
 	{
 		var p = Game(Done + "iPartsNo1=2 iNowSection=1");
 		p.Run("tap CharaStand", "wait 0.2");
@@ -125,7 +125,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void J9_FullCounterRunsTheSectionEventAndSkipReachesTheSameState()
+	public void FullCounterRunsTheSectionEventAndSkipReachesTheSameState()
 	{
 		var p = Game(Done + "iTotalTapValue=44");
 		p.Run("tap Item1");
@@ -210,7 +210,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void J10_PartChangeRedrawsTheChosenPartToADifferentNumberAndShowsIt()
+	public void PartChangeRedrawsTheChosenPartToADifferentNumberAndShowsIt()
 	{
 		// The first draw after the seed is the saved hair, so the change must draw again.
 		Random.InitState(9);
@@ -267,7 +267,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void J18_IdleDollGlancesBeforeTheSkinAndBlinksWithItsPersonalityAfter()
+	public void IdleDollGlancesBeforeTheSkinAndBlinksWithItsPersonalityAfter()
 	{
 		var p = Game(Done + "iPartsNo1=2 iNowSection=1");
 		Assert.Contains("anim=CharaStand@Body", p.Run("show CharaStand"));

@@ -1,4 +1,4 @@
-// Jobs J1-J5 (the start: boot, title, scene moves, opening, game start) and the branches they rest on.
+// The start (boot, title, scene moves, opening, game start) and the branches it rests on.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -18,7 +18,7 @@ public class StartTests
 	static int Band(int hour) { return hour >= 6 && hour < 17 ? 1 : hour >= 17 && hour < 19 ? 2 : 3; }
 
 	[Fact]
-	public void J1_BootGoesToTitleStartsAdsFetchAndKeepsGyroManager()
+	public void BootGoesToTitleStartsAdsFetchAndKeepsGyroManager()
 	{
 		var p = new Play();
 		p.Run("wait 1");
@@ -28,7 +28,7 @@ public class StartTests
 	}
 
 	[Fact]
-	public void J2_TitleShowsArtMusicAndAdsAndClearsThemWhenLeft()
+	public void TitleShowsArtMusicAndAdsAndClearsThemWhenLeft()
 	{
 		var p = new Play();
 		p.Run("wait 1");
@@ -63,7 +63,7 @@ public class StartTests
 	}
 
 	[Fact]
-	public void J3_TitleButtonsAndSceneMoves()
+	public void TitleButtonsAndSceneMoves()
 	{
 		var p = AtTitle("ClearStage=1");
 		p.Run("tap BtnHelp");
@@ -96,7 +96,7 @@ public class StartTests
 	}
 
 	[Fact]
-	public void J4_NewUserSkipsTheOpeningAndReachesThePlainDoll()
+	public void NewUserSkipsTheOpeningAndReachesThePlainDoll()
 	{
 		var p = new Play();
 		p.Run("wait 1", "tap BtnStart", "wait 1");
@@ -139,7 +139,7 @@ public class StartTests
 	}
 
 	[Fact]
-	public void J5_GameStartWithSavedPartsShowsSplashSkinnedDollCountersAndFeverButtons()
+	public void GameStartWithSavedPartsShowsSplashSkinnedDollCountersAndFeverButtons()
 	{
 		var p = AtTitle("iTutorialEndFlg=1 iNowSection=3 iPersonality=1 iPartsNo1=1 iPartsNo2=1 iPartsNo3=1 iSuperFeverNum=2 iFeverNum=1");
 		p.Run("tap BtnStart", "wait 1");

@@ -1,5 +1,5 @@
 // Audio pools, save-data reads, tilt, screen fit, ads settings, Zucks ads, faces, animation helpers,
-// the status and data API and the debug reset (J19-J27), played through the scenes the start builds.
+// the status and data API and the debug reset, played through the scenes the start builds.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -145,7 +145,7 @@ public class SystemTests
 	}
 
 	[Fact]
-	public void J19_AudioManagerBkPlaysMusicFromBgmAndEffectsFromSe()
+	public void AudioManagerBkPlaysMusicFromBgmAndEffectsFromSe()
 	{
 		var p = new Play();
 		p.Run("wait 1", "spawn Prefabs/Designer/AudioManagerBk");
@@ -163,7 +163,7 @@ public class SystemTests
 	}
 
 	[Fact]
-	public void J20_TiltMovesTheBackgroundShowsTheValuesAndTheSettingTurnsItOff()
+	public void TiltMovesTheBackgroundShowsTheValuesAndTheSettingTurnsItOff()
 	{
 		var p = ToMain();
 		var gc = (GyroControl)UnityEngine.Object.FindObjectOfType(typeof(GyroControl));
@@ -212,7 +212,7 @@ public class SystemTests
 	static Camera Cam() { return ((MainCameraScalable)UnityEngine.Object.FindObjectOfType(typeof(MainCameraScalable))).camera; }
 
 	[Fact]
-	public void J21_CameraLetterboxesAndPillarboxesTo9By16AndThePanelsShift()
+	public void CameraLetterboxesAndPillarboxesTo9By16AndThePanelsShift()
 	{
 		var p = new Play(null, "1080x2340");
 		PlayerPrefs.SetInt("iOPShowFlg", 1);
@@ -261,7 +261,7 @@ public class SystemTests
 	}
 
 	[Fact]
-	public void J22_AdsSettingsFromServerOrCacheByVersionAndAdAwakeOnEveryPath()
+	public void AdsSettingsFromServerOrCacheByVersionAndAdAwakeOnEveryPath()
 	{
 		string root = Path.Combine(Path.GetTempPath(), "ads-test-" + Guid.NewGuid().ToString("N"));
 		string data = Path.Combine(root, "data"), srv = Path.Combine(root, "srv"), cache = Path.Combine(data, "cache", "ads.json");
@@ -345,7 +345,7 @@ public class SystemTests
 	}
 
 	[Fact]
-	public void J23_ZucksBannerShowsOnTitleAndHidesOnLeavingWhileInterstitialAndRelativeBannerStay()
+	public void ZucksBannerShowsOnTitleAndHidesOnLeavingWhileInterstitialAndRelativeBannerStay()
 	{
 		var p = new Play();
 		PlayerPrefs.SetInt("iOPShowFlg", 1);
@@ -367,7 +367,7 @@ public class SystemTests
 	}
 
 	[Fact]
-	public void J24_FacesSwitchAndBlinkFallBackToFaceZeroAndASingleFrameFaceStays()
+	public void FacesSwitchAndBlinkFallBackToFaceZeroAndASingleFrameFaceStays()
 	{
 		var p = new Play();
 		UnityEngine.Random.InitState(3);
@@ -395,7 +395,7 @@ public class SystemTests
 	}
 
 	[Fact]
-	public void J25_AnimationHelpersPlayAfterTheDelayPauseAndEndAtTheWrap()
+	public void AnimationHelpersPlayAfterTheDelayPauseAndEndAtTheWrap()
 	{
 		var p = new Play();
 		p.Run("wait 1", "spawn Prefabs/Designer/AnimationManager", "spawn Prefabs/Designer/Mabuta", "tap AnimationManager", "wait 0.5");
@@ -425,7 +425,7 @@ public class SystemTests
 	}
 
 	[Fact]
-	public void J26_StatusDataAndSettingCallsKeepWhatTheyAreTold()
+	public void StatusDataAndSettingCallsKeepWhatTheyAreTold()
 	{
 		var p = ToMain();
 		GameObject go = Play.Find("GameManager");
@@ -487,7 +487,7 @@ public class SystemTests
 	}
 
 	[Fact]
-	public void J27_DebugResetClearsTheSavedGameAndReloadsMainScene()
+	public void DebugResetClearsTheSavedGameAndReloadsMainScene()
 	{
 		var p = ToMain(() =>
 		{
