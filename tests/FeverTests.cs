@@ -10,8 +10,6 @@ public class FeverTests
 	/// <summary>Starts MainScene past the title splash with the opening and tutorial done, plus the given ints/strings saved.</summary>
 	static Play InGame(string prefs = "") { return Game("iTutorialEndFlg=1 " + prefs); }
 
-	static string Today { get { return DateTime.Now.ToString("yyyyMMdd"); } }
-
 	[Fact]
 	public void SettingsOpenCloseSoundTiltAndWebView()
 	{

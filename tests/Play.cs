@@ -64,6 +64,8 @@ public class Play
 	/// <summary>The hour's background (Bg1 by day, Bg2 in the evening, Bg3 at night) and its music.</summary>
 	public static string Bg { get { return Data.sBgName; } }
 	public static string Bgm { get { return "BGM" + Bg.Substring(2); } }
+	/// <summary>Today as the game keeps its once-a-day dates: year, month, day, eight digits.</summary>
+	public static string Today { get { return DateTime.Now.ToString("yyyyMMdd"); } }
 	public static bool Shown(string path) { return Find(path) != null; }
 	public static string Sprite(string path) { return Get<UISprite>(path).spriteName; }
 	public static string Text(string path) { return Get<UILabel>(path).text; }

@@ -455,11 +455,10 @@ public class SystemTests
 		d.setReviewFlg();
 		d.setTweetTime();
 		d.setLineTime();
-		string today = DateTime.Now.ToString("yyyyMMdd");
 		// The first start's date is written once.
 		PlayerPrefs.DeleteKey("gameStart");
 		gs.gameStartDate();
-		Assert.Equal(today, PlayerPrefs.GetString("gameStart"));
+		Assert.Equal(Play.Today, PlayerPrefs.GetString("gameStart"));
 		PlayerPrefs.SetString("gameStart", "20200101");
 		gs.gameStartDate();
 		Assert.Equal("20200101", PlayerPrefs.GetString("gameStart"));
@@ -482,8 +481,8 @@ public class SystemTests
 		Assert.Equal(super + 2, PlayerPrefs.GetInt("iSuperFeverNum"));
 		Assert.Equal(-1, PlayerPrefs.GetInt("iFeverNum"));
 		Assert.Equal(1, PlayerPrefs.GetInt("iReviewFlg"));
-		Assert.Equal(today, PlayerPrefs.GetString("sTweetTime"));
-		Assert.Equal(today, PlayerPrefs.GetString("sLineTime"));
+		Assert.Equal(Play.Today, PlayerPrefs.GetString("sTweetTime"));
+		Assert.Equal(Play.Today, PlayerPrefs.GetString("sLineTime"));
 	}
 
 	[Fact]
